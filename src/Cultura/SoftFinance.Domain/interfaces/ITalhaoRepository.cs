@@ -1,0 +1,10 @@
+using Domain.PlanejamentoAgricola;
+
+namespace Domain.interfaces
+{
+    public interface ITalhaoRepository
+    {
+        void CriaPool();
+        TalhaoBO ConsultaTalhao(int idTalhao);
+    }
+}

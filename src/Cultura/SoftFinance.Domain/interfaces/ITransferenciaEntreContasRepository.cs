@@ -1,0 +1,15 @@
+using System;
+using DataTransfer.DTO;
+using Domain.Financeiro;
+using Domain.MundoAgricola.Financeiro;
+
+namespace Domain.interfaces
+{
+    public interface ITransferenciaEntreContasRepository
+    {
+        TransferenciaEntreContasBO Consulta(int idTransferencia);
+        void SalvaTransferencia(TransferenciaEntreContasBO transferencia);
+        void ExcluiTransferencia(int idTransferencia);
+        void AlteraData(int idTransferencia, DateTime data);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using Domain.Estoques;
+
+namespace Domain.interfaces
+{
+    public interface IUnidadeDeMedidaCache
+    {
+        List<UnidadeDeMedidaBO> Unidades { get; }
+        Dictionary<int, UnidadeDeMedidaBO> UnidadesPorId { get; }
+    }
+}

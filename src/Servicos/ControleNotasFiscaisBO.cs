@@ -1,0 +1,94 @@
+using System;
+using Constants.Excecoes;
+using Constants_BLL._Utils;
+using DataTransfer.DTO;
+
+namespace Domain.Servicos
+{
+    public class ControleNotasFiscaisBO : BasicBO
+    {
+        private Int32 idEmpresa;
+        public Int32 IdEmpresa
+        {
+            get { return this.idEmpresa; }
+            set
+            {
+                if (this.idEmpresa == value)
+                    return;
+
+                this.idEmpresa = value;
+                this.Notify(CamposISSNotaFiscal.IdEmpresa);
+            }
+        }
+
+        private String tipoDeNota;
+        public String TipoDeNota
+        {
+            get { return this.tipoDeNota; }
+            set
+            {
+                if (this.tipoDeNota == value)
+                    return;
+
+                this.tipoDeNota = value;
+                this.Notify(CamposISSNotaFiscal.TipoDeNota);
+            }
+        }
+
+        private String serie;
+        public String Serie
+        {
+            get { return this.serie; }
+            set
+            {
+                if (this.serie == value)
+                    return;
+
+                this.serie = value;
+                this.Notify(CamposISSNotaFiscal.Serie);
+            }
+        }
+
+        private Int32 numeroDaUltimaNota;
+        public Int32 NumeroDaUltimaNota
+        {
+            get { return this.numeroDaUltimaNota; }
+            set
+            {
+                if (this.numeroDaUltimaNota == value)
+                    return;
+
+                this.numeroDaUltimaNota = value;
+                this.Notify(CamposISSNotaFiscal.NumeroDaUltimaNota);
+            }
+        }
+
+        private Int32 numeroDoUltimoDeRPS;
+        public Int32 NumeroDoUltimoRPS
+        {
+            get { return this.numeroDoUltimoDeRPS; }
+            set
+            {
+                if (this.numeroDoUltimoDeRPS == value)
+                    return;
+
+                this.numeroDoUltimoDeRPS = value;
+                this.Notify(CamposISSNotaFiscal.NumeroDoUltimoRPS);
+            }
+        }
+
+        private Int32 numeroDoUltimoLoteDeRPS;
+        public Int32 NumeroDoUltimoLoteDeRPS
+        {
+            get { return this.numeroDoUltimoLoteDeRPS; }
+            set
+            {
+                if (this.numeroDoUltimoLoteDeRPS == value)
+                    return;
+
+                this.numeroDoUltimoLoteDeRPS = value;
+                this.Notify(CamposISSNotaFiscal.NumeroDoUltimoLoteDeRPS);
+            }
+        }
+    }
+}
