@@ -1,6 +1,4 @@
 using System;
-using Constants.Excecoes;
-using Constants_BLL._Utils;
 using DataTransfer.DTO;
 
 namespace Domain.Servicos
@@ -17,7 +15,7 @@ namespace Domain.Servicos
                     return;
 
                 this.idEmpresa = value;
-                this.Notify(CamposISSNotaFiscal.IdEmpresa);
+                this.OnPropertyChanged(nameof(IdEmpresa));
             }
         }
 
@@ -31,7 +29,7 @@ namespace Domain.Servicos
                     return;
 
                 this.tipoDeNota = value;
-                this.Notify(CamposISSNotaFiscal.TipoDeNota);
+                this.OnPropertyChanged(nameof(TipoDeNota));
             }
         }
 
@@ -45,7 +43,7 @@ namespace Domain.Servicos
                     return;
 
                 this.serie = value;
-                this.Notify(CamposISSNotaFiscal.Serie);
+                this.OnPropertyChanged(nameof(Serie));
             }
         }
 
@@ -59,7 +57,7 @@ namespace Domain.Servicos
                     return;
 
                 this.numeroDaUltimaNota = value;
-                this.Notify(CamposISSNotaFiscal.NumeroDaUltimaNota);
+                this.OnPropertyChanged(nameof(NumeroDaUltimaNota));
             }
         }
 
@@ -73,7 +71,7 @@ namespace Domain.Servicos
                     return;
 
                 this.numeroDoUltimoDeRPS = value;
-                this.Notify(CamposISSNotaFiscal.NumeroDoUltimoRPS);
+                this.OnPropertyChanged(nameof(NumeroDoUltimoRPS));
             }
         }
 
@@ -87,7 +85,7 @@ namespace Domain.Servicos
                     return;
 
                 this.numeroDoUltimoLoteDeRPS = value;
-                this.Notify(CamposISSNotaFiscal.NumeroDoUltimoLoteDeRPS);
+                this.OnPropertyChanged(nameof(NumeroDoUltimoLoteDeRPS));
             }
         }
     }

@@ -1,9 +1,5 @@
 using System;
 using DataTransfer.DTO;
-using Constants.Excecoes;
-using Constants._Interfaces;
-using Constants_BLL;
-using Constants_BLL._Utils;
 
 namespace Domain.Servicos
 {
@@ -19,7 +15,7 @@ namespace Domain.Servicos
                     return;
 
                 this.codigo = value;
-                this.Notify(CamposISSNotaFiscal.Codigo);
+                this.OnPropertyChanged(nameof(Codigo));
             }
         }
 
@@ -33,7 +29,7 @@ namespace Domain.Servicos
                     return;
 
                 this.descricao = value;
-                this.Notify(CamposISSNotaFiscal.Descricao);
+                this.OnPropertyChanged(nameof(Descricao));
             }
         }
 
@@ -47,7 +43,7 @@ namespace Domain.Servicos
                     return;
 
                 this.codigoCnae = value;
-                this.Notify(CamposISSNotaFiscal.CodigoCnae);
+                this.OnPropertyChanged(nameof(CodigoCnae));
             }
         }
 
@@ -61,7 +57,7 @@ namespace Domain.Servicos
                     return;
 
                 this.codigoMunicipal = value;
-                this.Notify(CamposISSNotaFiscal.CodigoMunicipal);
+                this.OnPropertyChanged(nameof(CodigoMunicipal));
             }
         }
 
@@ -75,7 +71,7 @@ namespace Domain.Servicos
                     return;
 
                 this.codigoNacional = value;
-                this.Notify(CamposISSNotaFiscal.CodigoNacional);
+                this.OnPropertyChanged(nameof(CodigoNacional));
             }
         }
 

@@ -51,8 +51,8 @@ namespace Domain.Financeiro
                 if (id == value)
                     return;
                 id = value;
-                ln(ju.AdiantamentoAFornecedor);
-                ln(ju.Id);
+                OnPropertyChanged(nameof(AdiantamentoAFornecedor));
+                OnPropertyChanged(nameof(Id));
                 if (LancamentoContabil != null)
                     LancamentoContabil.IdOrigem = id;
                 if (PagamentosDeTitulos == null)
@@ -70,8 +70,9 @@ namespace Domain.Financeiro
                 if (hnd == value)
                     return;
                 hnd = value;
-                ln(ju.ContaCorrente);
-                ln(ju.IdContaCorrente);
+                contaCorrente = null;
+                OnPropertyChanged(nameof(ContaCorrente));
+                OnPropertyChanged(nameof(IdContaCorrente));
             }
         }
 
@@ -83,7 +84,7 @@ namespace Domain.Financeiro
                 if (hne == value)
                     return;
                 hne = value;
-                ln(ju.IdEmpresa);
+                OnPropertyChanged(nameof(IdEmpresa));
             }
         }
 
@@ -95,7 +96,7 @@ namespace Domain.Financeiro
                 if (DateTime.Equals(hnf, value))
                     return;
                 hnf = value;
-                ln(ju.Data);
+                OnPropertyChanged(nameof(Data));
             }
         }
 
@@ -107,7 +108,7 @@ namespace Domain.Financeiro
                 if (DateTime.Equals(hng, value))
                     return;
                 hng = value;
-                ln(ju.DataVencimento);
+                OnPropertyChanged(nameof(DataVencimento));
             }
         }
 
@@ -119,7 +120,7 @@ namespace Domain.Financeiro
                 if (decimal.Equals(hnh, value))
                     return;
                 hnh = value;
-                ln(ju.Valor);
+                OnPropertyChanged(nameof(Valor));
             }
         }
 
@@ -131,7 +132,7 @@ namespace Domain.Financeiro
                 if (string.Equals(hni, value, StringComparison.Ordinal))
                     return;
                 hni = value;
-                ln(ju.Descricao);
+                OnPropertyChanged(nameof(Descricao));
             }
         }
 
@@ -143,7 +144,7 @@ namespace Domain.Financeiro
                 if (string.Equals(hnj, value, StringComparison.Ordinal))
                     return;
                 hnj = value;
-                ln(ju.Situacao);
+                OnPropertyChanged(nameof(Situacao));
             }
         }
 
@@ -155,7 +156,7 @@ namespace Domain.Financeiro
                 if (Nullable.Equals(hnk, value))
                     return;
                 hnk = value;
-                ln(ju.IdConciliacaoDeSaldo);
+                OnPropertyChanged(nameof(IdConciliacaoDeSaldo));
             }
         }
 
@@ -167,8 +168,8 @@ namespace Domain.Financeiro
                 if (string.Equals(hnl, value, StringComparison.Ordinal))
                     return;
                 hnl = value;
-                ln(ju.IsAdiantamentoAFornecedor);
-                ln(ju.Origem);
+                OnPropertyChanged(nameof(IsAdiantamentoAFornecedor));
+                OnPropertyChanged(nameof(Origem));
             }
         }
 
@@ -180,9 +181,9 @@ namespace Domain.Financeiro
                 if (string.Equals(hnm, value, StringComparison.Ordinal))
                     return;
                 hnm = value;
-                ln(ju.IsEntrada);
-                ln(ju.IsSaida);
-                ln(ju.Natureza);
+                OnPropertyChanged(nameof(IsEntrada));
+                OnPropertyChanged(nameof(IsSaida));
+                OnPropertyChanged(nameof(Natureza));
             }
         }
 
@@ -194,9 +195,9 @@ namespace Domain.Financeiro
                 if (hnn == value)
                     return;
                 hnn = value;
-                ln(ju.IsAdiantamentoDeCliente);
-                ln(ju.IsLiberacaoDeFinanciamento);
-                ln(ju.IdOperacao);
+                OnPropertyChanged(nameof(IsAdiantamentoDeCliente));
+                OnPropertyChanged(nameof(IsLiberacaoDeFinanciamento));
+                OnPropertyChanged(nameof(IdOperacao));
             }
         }
 
@@ -208,7 +209,7 @@ namespace Domain.Financeiro
                 if (hno == value)
                     return;
                 hno = value;
-                ln(ju.IdAnoAgricola);
+                OnPropertyChanged(nameof(IdAnoAgricola));
             }
         }
 
@@ -220,7 +221,7 @@ namespace Domain.Financeiro
                 if (string.Equals(hnp, value, StringComparison.Ordinal))
                     return;
                 hnp = value;
-                ln(ju.NomeFavorecido);
+                OnPropertyChanged(nameof(NomeFavorecido));
             }
         }
 
@@ -232,7 +233,7 @@ namespace Domain.Financeiro
                 if (string.Equals(hnq, value, StringComparison.Ordinal))
                     return;
                 hnq = value;
-                ln(ju.NumeroDoDocumento);
+                OnPropertyChanged(nameof(NumeroDoDocumento));
             }
         }
 
@@ -244,8 +245,8 @@ namespace Domain.Financeiro
                 if (idClienteFornecedor == value)
                     return;
                 idClienteFornecedor = value;
-                ln(ju.ClienteFornecedor);
-                ln(ju.IdClienteFornecedor);
+                OnPropertyChanged(nameof(ClienteFornecedor));
+                OnPropertyChanged(nameof(IdClienteFornecedor));
                 clienteFornecedor = null;
             }
         }
@@ -258,7 +259,7 @@ namespace Domain.Financeiro
                 if (string.Equals(hnr, value, StringComparison.Ordinal))
                     return;
                 hnr = value;
-                ln(ju.NumeroDoDocumentoBancario);
+                OnPropertyChanged(nameof(NumeroDoDocumentoBancario));
             }
         }
 
@@ -270,8 +271,8 @@ namespace Domain.Financeiro
                 if (Nullable.Equals(idTransferencia, value))
                     return;
                 idTransferencia = value;
-                ln(ju.IsTransferencia);
-                ln(ju.IdTransferencia);
+                OnPropertyChanged(nameof(IsTransferencia));
+                OnPropertyChanged(nameof(IdTransferencia));
                 transferencia = null;
             }
         }
@@ -284,7 +285,7 @@ namespace Domain.Financeiro
                 if (Nullable.Equals(hns, value))
                     return;
                 hns = value;
-                ln(ju.IdContratoDeFinanciamento);
+                OnPropertyChanged(nameof(IdContratoDeFinanciamento));
             }
         }
 
@@ -296,7 +297,7 @@ namespace Domain.Financeiro
                 if (Nullable.Equals(hnt, value))
                     return;
                 hnt = value;
-                ln(ju.CodigoDoTipoDeDocumento);
+                OnPropertyChanged(nameof(CodigoDoTipoDeDocumento));
             }
         }
 
@@ -308,7 +309,7 @@ namespace Domain.Financeiro
                 if (Nullable.Equals(hnu, value))
                     return;
                 hnu = value;
-                ln(ju.IdContratoDeVendaDeGraos);
+                OnPropertyChanged(nameof(IdContratoDeVendaDeGraos));
             }
         }
 
@@ -352,7 +353,7 @@ namespace Domain.Financeiro
                 if (Equals(hnv, value)) 
                     return;
                 hnv = value;
-                ln(ju.PagamentosDeTitulos);
+                OnPropertyChanged(nameof(PagamentosDeTitulos));
             }
         }
 
@@ -364,7 +365,7 @@ namespace Domain.Financeiro
                 if (Equals(hnw, value)) 
                     return;
                 hnw = value;
-                ln(ju.LancamentoContabil);
+                OnPropertyChanged(nameof(LancamentoContabil));
             }
         }
 
@@ -1206,10 +1207,10 @@ namespace Domain.Financeiro
 
                 foreach (var pagamento in pagamentosDesteLote)
                 {
-                    var debitos = debitosDeContasAPagarPorConta[pagamento.IdContaAPagar].ToList();
-                    var valorTotal = debitos.Sum(p => p.Valor);
+                    var debitosDaConta = debitosDeContasAPagarPorConta[pagamento.IdContaAPagar].ToList();
+                    var valorTotal = debitosDaConta.Sum(p => p.Valor);
 
-                    foreach (var debito in debitos)
+                    foreach (var debito in debitosDaConta)
                     {
                         var contaContabil = repositorio.ContasContabeis.ConsultaConta(debito.IdContaContabil);
                         contaContabil.Repositorio = repositorio;

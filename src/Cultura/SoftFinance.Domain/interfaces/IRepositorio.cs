@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DataTransfer.DTO;
 using Domain.Administracao;
-using Domain.Agricultura;
 using Domain.Compras;
 using Domain.ContabilidadeGerencial;
 using Domain.Financeiro;
@@ -12,36 +11,16 @@ using Domain.Pecuaria;
 using Domain.PlanejamentoAgricola;
 using Domain.Racoes;
 using Domain.Servicos;
-using Domain.Impressao;
-using Domain.Comercializacao;
-using Domain.Atividades;
-using Domain.Fiscal;
-using Domain.Contabilidade;
 using Domain.Vendas;
-using Domain.Estoques.Reservas;
-using Domain.Frota.Reservas;
 using Domain.Integracao;
-using Domain.Agricultura.Reservas;
-using Domain.Produtos;
-using Domain.MundoAgricola.OrdensDeCarregamentoDeRacoes;
-using Domain.Racoes.Reservas;
-using Domain.Racoes.Operacoes;
-using Domain.Racoes.Formulario;
-using Domain.Pecuaria.Reservas;
-using Domain.CorporeRM;
-using Domain.Servicos.Reservas;
-using Domain.Estoques.Operacoes;
-using Domain.Graos.Reservas;
-using Domain.ContabilidadeGerencial.Reservas;
-using Domain.Producao.Packing;
-using Domain.Vendas.Reservas;
-using Domain.Contabilidade.Reservas;
+using Infra.ADO;
 
 namespace Domain.interfaces
 {
     public interface IRepositorio
     {
         string DatabaseName { get; }
+        IConfigurations Configurations { get; }
 
         #region Repositórios
         ITransferenciaEntreContasRepository TransferenciasEntreContas { get; }

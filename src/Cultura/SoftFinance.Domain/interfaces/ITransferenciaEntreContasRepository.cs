@@ -1,7 +1,6 @@
 using System;
 using DataTransfer.DTO;
 using Domain.Financeiro;
-using Domain.MundoAgricola.Financeiro;
 
 namespace Domain.interfaces
 {

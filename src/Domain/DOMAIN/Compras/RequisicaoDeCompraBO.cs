@@ -29,7 +29,7 @@ namespace Domain.Compras
                     return;
                 }
                 data = value;
-                RegistraMudanca(json => json.Data);
+                OnPropertyChanged(nameof(Data));
             }
         }
         [JsonProperty]
@@ -43,7 +43,7 @@ namespace Domain.Compras
                     return;
                 }
                 titulo = value;
-                RegistraMudanca(json => json.Titulo);
+                OnPropertyChanged(nameof(Titulo));
             }
         }
         [JsonProperty]
@@ -57,8 +57,8 @@ namespace Domain.Compras
                     return;
                 }
                 idUsuario = value;
-                RegistraMudanca(json => json.Usuario);
-                RegistraMudanca(json => json.IdUsuario);
+                OnPropertyChanged(nameof(Usuario));
+                OnPropertyChanged(nameof(IdUsuario));
                 usuario = null;
             }
         }
@@ -73,8 +73,8 @@ namespace Domain.Compras
                     return;
                 }
                 idEmpresa = value;
-                RegistraMudanca(json => json.Empresa);
-                RegistraMudanca(json => json.IdEmpresa);
+                OnPropertyChanged(nameof(Empresa));
+                OnPropertyChanged(nameof(IdEmpresa));
                 empresa = null;
             }
         }
@@ -89,8 +89,8 @@ namespace Domain.Compras
                     return;
                 }
                 idCentroDeCusto = value;
-                RegistraMudanca(json => json.CentroDeCusto);
-                RegistraMudanca(json => json.IdCentroDeCusto);
+                OnPropertyChanged(nameof(CentroDeCusto));
+                OnPropertyChanged(nameof(IdCentroDeCusto));
                 centroDeCusto = null;
             }
         }
@@ -105,13 +105,13 @@ namespace Domain.Compras
                     return;
                 }
                 situacaoDaRequisicao = value;
-                RegistraMudanca(json => json.IsAguardandoAprovacao);
-                RegistraMudanca(json => json.IsAguardandoProvidenciasParaPreAprovacao);
-                RegistraMudanca(json => json.IsAguardandoProvidenciasParaAprovacao);
-                RegistraMudanca(json => json.IsAprovada);
-                RegistraMudanca(json => json.IsReprovada);
-                RegistraMudanca(json => json.IsCancelada);
-                RegistraMudanca(json => json.SituacaoDaRequisicao);
+                OnPropertyChanged(nameof(IsAguardandoAprovacao));
+                OnPropertyChanged(nameof(IsAguardandoProvidenciasParaPreAprovacao));
+                OnPropertyChanged(nameof(IsAguardandoProvidenciasParaAprovacao));
+                OnPropertyChanged(nameof(IsAprovada));
+                OnPropertyChanged(nameof(IsReprovada));
+                OnPropertyChanged(nameof(IsCancelada));
+                OnPropertyChanged(nameof(SituacaoDaRequisicao));
             }
         }
         [JsonProperty]
@@ -125,7 +125,7 @@ namespace Domain.Compras
                     return;
                 }
                 nomeDoSolicitante = value;
-                RegistraMudanca(json => json.NomeDoSolicitante);
+                OnPropertyChanged(nameof(NomeDoSolicitante));
             }
         }
         [JsonProperty]
@@ -139,7 +139,7 @@ namespace Domain.Compras
                     return;
                 }
                 isCompraEncerradaManualmente = value;
-                RegistraMudanca(json => json.IsCompraEncerradaManualmente);
+                OnPropertyChanged(nameof(IsCompraEncerradaManualmente));
             }
         }
         [JsonProperty]
@@ -153,7 +153,7 @@ namespace Domain.Compras
                     return;
                 }
                 isAlteracaoPermitidaAposAprovacao = value;
-                RegistraMudanca(json => json.IsAlteracaoPermitidaAposAprovacao);
+                OnPropertyChanged(nameof(IsAlteracaoPermitidaAposAprovacao));
             }
         }
         [JsonProperty]
@@ -167,7 +167,7 @@ namespace Domain.Compras
                     return;
                 }
                 comentariosDoAvaliador = value;
-                RegistraMudanca(json => json.ComentariosDoAvaliador);
+                OnPropertyChanged(nameof(ComentariosDoAvaliador));
             }
         }
         [JsonProperty]
@@ -181,7 +181,7 @@ namespace Domain.Compras
                     return;
                 }
                 tag1 = value;
-                RegistraMudanca(json => json.Tag1);
+                OnPropertyChanged(nameof(Tag1));
             }
         }
 
@@ -300,6 +300,7 @@ namespace Domain.Compras
             {
                 msgs.AppendLine("Alteração de situação não permitida!");
             }
+            if (msgs.Length > 0) throw new Exception(msgs.ToString());
             ComentariosDoAvaliador = requisicaoDTO.ComentariosDoAvaliador;
             Data = requisicaoDTO.Data;
             IdCentroDeCusto = requisicaoDTO.CentroDeCusto?.Id;
@@ -927,8 +928,8 @@ namespace Domain.Compras
                         return;
                     }
                     idItemDeEstoque = value;
-                    RegistraMudanca(json => json.ItemDeEstoque);
-                    RegistraMudanca(json => json.IdItemDeEstoque);
+                    OnPropertyChanged(nameof(ItemDeEstoque));
+                    OnPropertyChanged(nameof(IdItemDeEstoque));
                     itemDeEstoque = null;
                 }
             }
@@ -943,7 +944,7 @@ namespace Domain.Compras
                         return;
                     }
                     idRequisicaoDeCompra = value;
-                    RegistraMudanca(json => json.IdRequisicaoDeCompra);
+                    OnPropertyChanged(nameof(IdRequisicaoDeCompra));
                 }
             }
             [JsonProperty]
@@ -957,7 +958,7 @@ namespace Domain.Compras
                         return;
                     }
                     prioridade = value;
-                    RegistraMudanca(json => json.Prioridade);
+                    OnPropertyChanged(nameof(Prioridade));
                 }
             }
             [JsonProperty]
@@ -971,7 +972,7 @@ namespace Domain.Compras
                         return;
                     }
                     quantidade = value;
-                    RegistraMudanca(json => json.Quantidade);
+                    OnPropertyChanged(nameof(Quantidade));
                 }
             }
             [JsonProperty]
@@ -985,7 +986,7 @@ namespace Domain.Compras
                         return;
                     }
                     referencia = value;
-                    RegistraMudanca(json => json.Referencia);
+                    OnPropertyChanged(nameof(Referencia));
                 }
             }
             [JsonProperty]
@@ -999,7 +1000,7 @@ namespace Domain.Compras
                         return;
                     }
                     observacoes = value;
-                    RegistraMudanca(json => json.Observacoes);
+                    OnPropertyChanged(nameof(Observacoes));
                 }
             }
             [JsonProperty]
@@ -1013,7 +1014,7 @@ namespace Domain.Compras
                         return;
                     }
                     nomeDoItem = value;
-                    RegistraMudanca(json => json.NomeDoItem);
+                    OnPropertyChanged(nameof(NomeDoItem));
                 }
             }
             [JsonProperty]
@@ -1027,8 +1028,8 @@ namespace Domain.Compras
                         return;
                     }
                     idUnidadeDeMedida = value;
-                    RegistraMudanca(json => json.UnidadeDeMedida);
-                    RegistraMudanca(json => json.IdUnidadeDeMedida);
+                    OnPropertyChanged(nameof(UnidadeDeMedida));
+                    OnPropertyChanged(nameof(IdUnidadeDeMedida));
                     unidadeDeMedida = null;
                 }
             }
@@ -1043,7 +1044,7 @@ namespace Domain.Compras
                         return;
                     }
                     aplicacao = value;
-                    RegistraMudanca(json => json.Aplicacao);
+                    OnPropertyChanged(nameof(Aplicacao));
                 }
             }
             [JsonProperty]
@@ -1057,8 +1058,8 @@ namespace Domain.Compras
                         return;
                     }
                     idItemDeImobilizado = value;
-                    RegistraMudanca(json => json.ItemDeImobilizado);
-                    RegistraMudanca(json => json.IdItemDeImobilizado);
+                    OnPropertyChanged(nameof(ItemDeImobilizado));
+                    OnPropertyChanged(nameof(IdItemDeImobilizado));
                     itemDeImobilizado = null;
                 }
             }
@@ -1073,7 +1074,7 @@ namespace Domain.Compras
                         return;
                     }
                     referenciaAlternativa = value;
-                    RegistraMudanca(json => json.ReferenciaAlternativa);
+                    OnPropertyChanged(nameof(ReferenciaAlternativa));
                 }
             }
             [JsonProperty]
@@ -1087,7 +1088,7 @@ namespace Domain.Compras
                         return;
                     }
                     destino = value;
-                    RegistraMudanca(json => json.Destino);
+                    OnPropertyChanged(nameof(Destino));
                 }
             }
             [JsonProperty]
@@ -1101,7 +1102,7 @@ namespace Domain.Compras
                         return;
                     }
                     idContaDebito = value;
-                    RegistraMudanca(json => json.IdContaDebito);
+                    OnPropertyChanged(nameof(IdContaDebito));
                 }
             }
             [JsonProperty]
@@ -1115,7 +1116,7 @@ namespace Domain.Compras
                         return;
                     }
                     idCentroDeCusto = value;
-                    RegistraMudanca(json => json.IdCentroDeCusto);
+                    OnPropertyChanged(nameof(IdCentroDeCusto));
                 }
             }
 

@@ -384,7 +384,7 @@ namespace Domain.Servicos
             var unidadeDeNegocio = contaContabil.ExigeUnidadeDeNegocios ? obtemUnidadeDeNegocio() : null;
             var receita = new NotaFiscalDeServicosDTO.Receita()
             {
-                IdContaContabil = faturavel.IdContaDeReceita,
+                IdContaContabil = contaContabil.Id,
                 NomeDaContaContabil = $"{contaContabil.CodigoReduzido} - {contaContabil.Nome}",
                 IdUnidadeDeNegocio = unidadeDeNegocio == null ? null : new int?(unidadeDeNegocio.Id),
                 NomeDaUnidadeDeNegocio = unidadeDeNegocio == null ? null : $"{unidadeDeNegocio.Id} - {unidadeDeNegocio.Nome}",

@@ -18,7 +18,7 @@ namespace Domain.Imobilizado
                     return;
 
                 this.tipo = value;
-                this.PropertyIsChanged(NomesDePropriedades.Tipo);
+                this.OnPropertyChanged(nameof(Tipo));
             }
         }
 
@@ -31,7 +31,7 @@ namespace Domain.Imobilizado
                     return;
 
                 this.idItemDeImobilizado = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdItemDeImobilizado);
+                this.OnPropertyChanged(nameof(IdItemDeImobilizado));
             }
         }
 
@@ -44,7 +44,7 @@ namespace Domain.Imobilizado
                     return;
 
                 this.dataReferencia = value;
-                this.PropertyIsChanged(NomesDePropriedades.DataReferencia);
+                this.OnPropertyChanged(nameof(DataReferencia));
             }
         }
 
@@ -57,7 +57,7 @@ namespace Domain.Imobilizado
                     return;
 
                 this.notas = value;
-                this.PropertyIsChanged(NomesDePropriedades.Notas);
+                this.OnPropertyChanged(nameof(Notas));
             }
         }
 
@@ -70,7 +70,7 @@ namespace Domain.Imobilizado
                     return;
 
                 this.horimetroOdometro = value;
-                this.PropertyIsChanged(NomesDePropriedades.HorimetroOdometro);
+                this.OnPropertyChanged(nameof(HorimetroOdometro));
             }
         }
 
@@ -83,7 +83,7 @@ namespace Domain.Imobilizado
                     return;
 
                 this.idAnoAgricola = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdAnoAgricola);
+                this.OnPropertyChanged(nameof(IdAnoAgricola));
             }
         }
 
@@ -96,7 +96,7 @@ namespace Domain.Imobilizado
                     return;
 
                 this.idFornecedor = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdFornecedor);
+                this.OnPropertyChanged(nameof(IdFornecedor));
             }
         }
 
@@ -187,7 +187,7 @@ namespace Domain.Imobilizado
                         return;
 
                     this.idManutencao = value;
-                    this.PropertyIsChanged(NomesDePropriedades.IdManutencao);
+                    this.OnPropertyChanged(nameof(IdManutencao));
                 }
             }
 
@@ -203,7 +203,7 @@ namespace Domain.Imobilizado
                         return;
 
                     this.descricao = value;
-                    this.PropertyIsChanged(NomesDePropriedades.Descricao);
+                    this.OnPropertyChanged(nameof(Descricao));
                 }
             }
 
@@ -219,7 +219,7 @@ namespace Domain.Imobilizado
                         return;
 
                     this.quantidade = value;
-                    this.PropertyIsChanged(NomesDePropriedades.Quantidade);
+                    this.OnPropertyChanged(nameof(Quantidade));
                 }
             }
 
@@ -235,7 +235,7 @@ namespace Domain.Imobilizado
                         return;
 
                     this.unidade = value;
-                    this.PropertyIsChanged(NomesDePropriedades.Unidade);
+                    this.OnPropertyChanged(nameof(Unidade));
                 }
             }
 
@@ -251,7 +251,7 @@ namespace Domain.Imobilizado
                         return;
 
                     this.valor = value;
-                    this.PropertyIsChanged(NomesDePropriedades.Valor);
+                    this.OnPropertyChanged(nameof(Valor));
                 }
             }
 

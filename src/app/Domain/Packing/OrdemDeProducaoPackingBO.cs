@@ -24,8 +24,8 @@ namespace Domain.Packing
                     return;
 
                 this.idPackingHouse = value;
-                this.PropertyIsChanged(NomesDePropriedades.PackingHouse);
-                this.PropertyIsChanged(NomesDePropriedades.IdPackingHouse);
+                this.OnPropertyChanged(nameof(PackingHouse));
+                this.OnPropertyChanged(nameof(IdPackingHouse));
                 this.packingHouse = null;
             }
         }
@@ -42,8 +42,8 @@ namespace Domain.Packing
                     return;
 
                 this.idLavouraDeOrigem = value;
-                this.PropertyIsChanged(NomesDePropriedades.LavouraDeOrigem);
-                this.PropertyIsChanged(NomesDePropriedades.IdLavouraDeOrigem);
+                this.OnPropertyChanged(nameof(LavouraDeOrigem));
+                this.OnPropertyChanged(nameof(IdLavouraDeOrigem));
                 this.lavouraDeOrigem = null;
             }
         }
@@ -57,8 +57,8 @@ namespace Domain.Packing
                     return;
 
                 this.idCliente = value;
-                this.PropertyIsChanged(NomesDePropriedades.EmbalamentoProprio);
-                this.PropertyIsChanged(NomesDePropriedades.IdCliente);
+                this.OnPropertyChanged(nameof(EmbalamentoProprio));
+                this.OnPropertyChanged(nameof(IdCliente));
             }
         }
 
@@ -75,7 +75,7 @@ namespace Domain.Packing
 
                 this.idMateriaPrima = value;
                 this.materiaPrima = null;
-                this.PropertyIsChanged(NomesDePropriedades.IdProduto);
+                this.OnPropertyChanged(nameof(IdProduto));
             }
         }
 
@@ -91,7 +91,7 @@ namespace Domain.Packing
                     return;
 
                 this.idFichaTecnica1 = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdFichaTecnica1);
+                this.OnPropertyChanged(nameof(IdFichaTecnica1));
             }
         }
 
@@ -107,7 +107,7 @@ namespace Domain.Packing
                     return;
 
                 this.idFichaTecnica2 = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdFichaTecnica2);
+                this.OnPropertyChanged(nameof(IdFichaTecnica2));
             }
         }
 
@@ -123,7 +123,7 @@ namespace Domain.Packing
                     return;
 
                 this.idFichaTecnica3 = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdFichaTecnica3);
+                this.OnPropertyChanged(nameof(IdFichaTecnica3));
             }
         }
 
@@ -139,7 +139,7 @@ namespace Domain.Packing
                     return;
 
                 this.idImportador = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdImportador);
+                this.OnPropertyChanged(nameof(IdImportador));
             }
         }
 
@@ -152,7 +152,7 @@ namespace Domain.Packing
                     return;
 
                 this.nomeImportador = value;
-                this.PropertyIsChanged(NomesDePropriedades.NomeImportador);
+                this.OnPropertyChanged(nameof(NomeImportador));
             }
         }
 
@@ -165,7 +165,7 @@ namespace Domain.Packing
                     return;
 
                 this.dataDeLancamento = value;
-                this.PropertyIsChanged(NomesDePropriedades.DataDeLancamento);
+                this.OnPropertyChanged(nameof(DataDeLancamento));
             }
         }
 
@@ -181,7 +181,7 @@ namespace Domain.Packing
                     return;
 
                 this.idLocalDeArmazenagemEmbalagens = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdLocalDeArmazenagemEmbalagens);
+                this.OnPropertyChanged(nameof(IdLocalDeArmazenagemEmbalagens));
             }
         }
 
@@ -197,7 +197,7 @@ namespace Domain.Packing
                     return;
 
                 this.idsNotasFiscaisDeSaida = value;
-                this.PropertyIsChanged(NomesDePropriedades.IdsNotasFiscaisDeSaida);
+                this.OnPropertyChanged(nameof(IdsNotasFiscaisDeSaida));
             }
         }
 

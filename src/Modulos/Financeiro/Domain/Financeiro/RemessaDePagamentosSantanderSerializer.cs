@@ -82,7 +82,7 @@ namespace Domain.Financeiro
             linha += "C"; // Conta Corrente
             linha += lote.Cabecalho.TipoDePagamento.ToString("00");
             linha += lote.Cabecalho.FormaDePagamento.ToString("00");
-            linha += lote.Cabecalho.VersaoDoLayout.ToString("00");
+            linha += lote.Cabecalho.VersaoDoLayout.ToString("000");
             linha += new string(' ', 1);
             linha += lote.Cabecalho.TipoDeInscricaoDaEmpresa.ToString("0");
             linha += lote.Cabecalho.InscricaoDaEmpresa.PadLeft(14, '0');

@@ -39,7 +39,7 @@ namespace Domain.Financeiro
 				UnidadeDaFederacaoBO bo = this;
 
                 ___sigla = value;
-                bo.TratarSujo(UnidadeDaFederacaoBODAO.Properties.Sigla);
+                bo.OnPropertyChanged(nameof(Sigla));
             }
         }
 
@@ -59,7 +59,7 @@ namespace Domain.Financeiro
 				UnidadeDaFederacaoBO bo = this;
 
                 ___nome = value;
-                bo.TratarSujo(UnidadeDaFederacaoBODAO.Properties.Nome);
+                bo.OnPropertyChanged(nameof(Nome));
             }
         }
 
@@ -79,7 +79,7 @@ namespace Domain.Financeiro
 				UnidadeDaFederacaoBO bo = this;
 
                 ___idCsrtNFeHomologacao = value;
-                bo.TratarSujo(UnidadeDaFederacaoBODAO.Properties.IdCsrtNFeHomologacao);
+                bo.OnPropertyChanged(nameof(IdCsrtNFeHomologacao));
             }
         }
 
@@ -99,7 +99,7 @@ namespace Domain.Financeiro
 				UnidadeDaFederacaoBO bo = this;
 
                 ___idCsrtNFeProducao = value;
-                bo.TratarSujo(UnidadeDaFederacaoBODAO.Properties.IdCsrtNFeProducao);
+                bo.OnPropertyChanged(nameof(IdCsrtNFeProducao));
             }
         }
 
@@ -119,7 +119,7 @@ namespace Domain.Financeiro
 				UnidadeDaFederacaoBO bo = this;
 
                 ___csrtNFeHomologacao = value;
-                bo.TratarSujo(UnidadeDaFederacaoBODAO.Properties.CsrtNFeHomologacao);
+                bo.OnPropertyChanged(nameof(CsrtNFeHomologacao));
             }
         }
 
@@ -139,7 +139,7 @@ namespace Domain.Financeiro
 				UnidadeDaFederacaoBO bo = this;
 
                 ___csrtNFeProducao = value;
-                bo.TratarSujo(UnidadeDaFederacaoBODAO.Properties.CsrtNFeProducao);
+                bo.OnPropertyChanged(nameof(CsrtNFeProducao));
             }
         }
 

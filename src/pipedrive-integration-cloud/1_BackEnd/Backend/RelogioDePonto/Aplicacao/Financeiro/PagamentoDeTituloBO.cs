@@ -6,7 +6,6 @@ namespace Domain.Financeiro
 
     using Domain.ContabilidadeGerencial;
     using Domain.IRPF;
-    using Domain.Sessoes;
     using Infra.TypeExtension;
 
     /// <summary>
@@ -56,7 +55,7 @@ namespace Domain.Financeiro
                 if (_idContaAPagar != value)
                 {
                     _idContaAPagar = value;
-                    SetModified(JustificaMudanca.IdContaAPagar);
+                    OnPropertyChanged(nameof(IdContaAPagar));
                 }
             }
         }
@@ -72,7 +71,7 @@ namespace Domain.Financeiro
                 if (!DateTime.Equals(_dataPagamento, value))
                 {
                     _dataPagamento = value;
-                    SetModified(JustificaMudanca.DataPagamento);
+                    OnPropertyChanged(nameof(DataPagamento));
                 }
             }
         }
@@ -88,7 +87,7 @@ namespace Domain.Financeiro
                 if (!DateTime.Equals(_dataVencimento, value))
                 {
                     _dataVencimento = value;
-                    SetModified(JustificaMudanca.DataVencimento);
+                    OnPropertyChanged(nameof(DataVencimento));
                 }
             }
         }
@@ -104,7 +103,7 @@ namespace Domain.Financeiro
                 if (_idContaCorrente != value)
                 {
                     _idContaCorrente = value;
-                    SetModified(JustificaMudanca.IdContaCorrente);
+                    OnPropertyChanged(nameof(IdContaCorrente));
                 }
             }
         }
@@ -120,7 +119,7 @@ namespace Domain.Financeiro
                 if (!string.Equals(_formaPagamento, value, StringComparison.Ordinal))
                 {
                     _formaPagamento = value;
-                    SetModified(JustificaMudanca.FormaPagamento);
+                    OnPropertyChanged(nameof(FormaPagamento));
                 }
             }
         }
@@ -136,7 +135,7 @@ namespace Domain.Financeiro
                 if (!string.Equals(_numeroDocumento, value, StringComparison.Ordinal))
                 {
                     _numeroDocumento = value;
-                    SetModified(JustificaMudanca.NumeroDocumento);
+                    OnPropertyChanged(nameof(NumeroDocumento));
                 }
             }
         }
@@ -152,7 +151,7 @@ namespace Domain.Financeiro
                 if (!string.Equals(_numeroCheque, value, StringComparison.Ordinal))
                 {
                     _numeroCheque = value;
-                    SetModified(JustificaMudanca.NumeroCheque);
+                    OnPropertyChanged(nameof(NumeroCheque));
                 }
             }
         }
@@ -168,7 +167,7 @@ namespace Domain.Financeiro
                 if (!string.Equals(_numeroComprovante, value, StringComparison.Ordinal))
                 {
                     _numeroComprovante = value;
-                    SetModified(JustificaMudanca.NumeroComprovante);
+                    OnPropertyChanged(nameof(NumeroComprovante));
                 }
             }
         }
@@ -184,7 +183,7 @@ namespace Domain.Financeiro
                 if (!string.Equals(_numeroParcela, value, StringComparison.Ordinal))
                 {
                     _numeroParcela = value;
-                    SetModified(JustificaMudanca.NumeroParcela);
+                    OnPropertyChanged(nameof(NumeroParcela));
                 }
             }
         }
@@ -200,7 +199,7 @@ namespace Domain.Financeiro
                 if (_idMovimentacaoFinanceira != value)
                 {
                     _idMovimentacaoFinanceira = value;
-                    SetModified(JustificaMudanca.IdMovimentacaoFinanceira);
+                    OnPropertyChanged(nameof(IdMovimentacaoFinanceira));
                 }
             }
         }
@@ -216,7 +215,7 @@ namespace Domain.Financeiro
                 if (_idAdiantamento != value)
                 {
                     _idAdiantamento = value;
-                    SetModified(JustificaMudanca.IdAdiantamento);
+                    OnPropertyChanged(nameof(IdAdiantamento));
                 }
             }
         }
@@ -232,8 +231,8 @@ namespace Domain.Financeiro
                 if (_idFornecedor != value)
                 {
                     _idFornecedor = value;
-                    SetModified(JustificaMudanca.Fornecedor);
-                    SetModified(JustificaMudanca.IdFornecedor);
+                    OnPropertyChanged(nameof(Fornecedor));
+                    OnPropertyChanged(nameof(IdFornecedor));
                 }
             }
         }
@@ -249,7 +248,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorPrincipalEmMoedaEstrangeira, value))
                 {
                     _valorPrincipalEmMoedaEstrangeira = value;
-                    SetModified(JustificaMudanca.ValorPrincipalEmMoedaEstrangeira);
+                    OnPropertyChanged(nameof(ValorPrincipalEmMoedaEstrangeira));
                 }
             }
         }
@@ -265,7 +264,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDosJurosEmMoedaEstrangeira, value))
                 {
                     _valorDosJurosEmMoedaEstrangeira = value;
-                    SetModified(JustificaMudanca.ValorDosJurosEmMoedaEstrangeira);
+                    OnPropertyChanged(nameof(ValorDosJurosEmMoedaEstrangeira));
                 }
             }
         }
@@ -281,7 +280,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_taxaDeCambio, value))
                 {
                     _taxaDeCambio = value;
-                    SetModified(JustificaMudanca.TaxaDeCambio);
+                    OnPropertyChanged(nameof(TaxaDeCambio));
                 }
             }
         }
@@ -297,7 +296,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorPrincipal, value))
                 {
                     _valorPrincipal = value;
-                    SetModified(JustificaMudanca.ValorPrincipal);
+                    OnPropertyChanged(nameof(ValorPrincipal));
                 }
             }
         }
@@ -313,7 +312,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDosJuros, value))
                 {
                     _valorDosJuros = value;
-                    SetModified(JustificaMudanca.ValorDosJuros);
+                    OnPropertyChanged(nameof(ValorDosJuros));
                 }
             }
         }
@@ -329,7 +328,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDaMulta, value))
                 {
                     _valorDaMulta = value;
-                    SetModified(JustificaMudanca.ValorDaMulta);
+                    OnPropertyChanged(nameof(ValorDaMulta));
                 }
             }
         }
@@ -345,7 +344,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDeOutrosAcrescimos, value))
                 {
                     _valorDeOutrosAcrescimos = value;
-                    SetModified(JustificaMudanca.ValorDeOutrosAcrescimos);
+                    OnPropertyChanged(nameof(ValorDeOutrosAcrescimos));
                 }
             }
         }
@@ -361,7 +360,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDaVariacaoCambial, value))
                 {
                     _valorDaVariacaoCambial = value;
-                    SetModified(JustificaMudanca.ValorDaVariacaoCambial);
+                    OnPropertyChanged(nameof(ValorDaVariacaoCambial));
                 }
             }
         }
@@ -377,7 +376,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDosDescontos, value))
                 {
                     _valorDosDescontos = value;
-                    SetModified(JustificaMudanca.ValorDosDescontos);
+                    OnPropertyChanged(nameof(ValorDosDescontos));
                 }
             }
         }
@@ -393,7 +392,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorPago, value))
                 {
                     _valorPago = value;
-                    SetModified(JustificaMudanca.ValorPago);
+                    OnPropertyChanged(nameof(ValorPago));
                 }
             }
         }
@@ -409,7 +408,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorBaixaProvisaoJuros, value))
                 {
                     _valorBaixaProvisaoJuros = value;
-                    SetModified(JustificaMudanca.ValorBaixaProvisaoJuros);
+                    OnPropertyChanged(nameof(ValorBaixaProvisaoJuros));
                 }
             }
         }
@@ -425,7 +424,7 @@ namespace Domain.Financeiro
                 if (_idNotificacao != value)
                 {
                     _idNotificacao = value;
-                    SetModified(JustificaMudanca.IdNotificacao);
+                    OnPropertyChanged(nameof(IdNotificacao));
                 }
             }
         }
@@ -441,7 +440,7 @@ namespace Domain.Financeiro
                 if (_idContratoDeFinanciamento != value)
                 {
                     _idContratoDeFinanciamento = value;
-                    SetModified(JustificaMudanca.IdContratoDeFinanciamento);
+                    OnPropertyChanged(nameof(IdContratoDeFinanciamento));
                 }
             }
         }

@@ -43,8 +43,8 @@ namespace Domain.Financeiro
                 if (_idContaAReceber != value)
                 {
                     _idContaAReceber = value;
-                    SetModified(JustificaMudanca.ContaAReceber);
-                    SetModified(JustificaMudanca.IdContaAReceber);
+                    OnPropertyChanged(nameof(ContaAReceber));
+                    OnPropertyChanged(nameof(IdContaAReceber));
                 }
             }
         }
@@ -60,7 +60,7 @@ namespace Domain.Financeiro
                 if (!DateTime.Equals(_dataRecebimento, value))
                 {
                     _dataRecebimento = value;
-                    SetModified(JustificaMudanca.DataRecebimento);
+                    OnPropertyChanged(nameof(DataRecebimento));
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace Domain.Financeiro
                 if (_idContaCorrente != value)
                 {
                     _idContaCorrente = value;
-                    SetModified(JustificaMudanca.IdContaCorrente);
+                    OnPropertyChanged(nameof(IdContaCorrente));
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace Domain.Financeiro
                 if (!string.Equals(_numeroDoCheque, value, StringComparison.Ordinal))
                 {
                     _numeroDoCheque = value;
-                    SetModified(JustificaMudanca.NumeroDoCheque);
+                    OnPropertyChanged(nameof(NumeroDoCheque));
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace Domain.Financeiro
                 if (_idMovimentacaoFinanceira != value)
                 {
                     _idMovimentacaoFinanceira = value;
-                    SetModified(JustificaMudanca.IdMovimentacaoFinanceira);
+                    OnPropertyChanged(nameof(IdMovimentacaoFinanceira));
                 }
             }
         }
@@ -124,7 +124,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorPrincipal, value))
                 {
                     _valorPrincipal = value;
-                    SetModified(JustificaMudanca.ValorPrincipal);
+                    OnPropertyChanged(nameof(ValorPrincipal));
                 }
             }
         }
@@ -140,7 +140,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDosJuros, value))
                 {
                     _valorDosJuros = value;
-                    SetModified(JustificaMudanca.ValorDosJuros);
+                    OnPropertyChanged(nameof(ValorDosJuros));
                 }
             }
         }
@@ -156,7 +156,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDaMulta, value))
                 {
                     _valorDaMulta = value;
-                    SetModified(JustificaMudanca.ValorDaMulta);
+                    OnPropertyChanged(nameof(ValorDaMulta));
                 }
             }
         }
@@ -172,7 +172,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDeOutrosAcrescimos, value))
                 {
                     _valorDeOutrosAcrescimos = value;
-                    SetModified(JustificaMudanca.ValorDeOutrosAcrescimos);
+                    OnPropertyChanged(nameof(ValorDeOutrosAcrescimos));
                 }
             }
         }
@@ -188,7 +188,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDaVariacaoCambial, value))
                 {
                     _valorDaVariacaoCambial = value;
-                    SetModified(JustificaMudanca.ValorDaVariacaoCambial);
+                    OnPropertyChanged(nameof(ValorDaVariacaoCambial));
                 }
             }
         }
@@ -204,7 +204,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorDosDescontos, value))
                 {
                     _valorDosDescontos = value;
-                    SetModified(JustificaMudanca.ValorDosDescontos);
+                    OnPropertyChanged(nameof(ValorDosDescontos));
                 }
             }
         }
@@ -220,7 +220,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_valorRecebido, value))
                 {
                     _valorRecebido = value;
-                    SetModified(JustificaMudanca.ValorRecebido);
+                    OnPropertyChanged(nameof(ValorRecebido));
                 }
             }
         }
@@ -236,7 +236,7 @@ namespace Domain.Financeiro
                 if (!decimal.Equals(_coeficienteDeRetencao, value))
                 {
                     _coeficienteDeRetencao = value;
-                    SetModified(JustificaMudanca.CoeficienteDeRetencao);
+                    OnPropertyChanged(nameof(CoeficienteDeRetencao));
                 }
             }
         }

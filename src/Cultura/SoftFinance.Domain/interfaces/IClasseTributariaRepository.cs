@@ -1,0 +1,9 @@
+using Domain.Vendas;
+
+namespace Domain.interfaces
+{
+    public interface IClasseTributariaRepository
+    {
+        ClasseTributariaBO Consulta(int idClasseTributaria);
+    }
+}

@@ -1,0 +1,10 @@
+using Domain.ContabilidadeGerencial;
+
+namespace Domain.interfaces
+{
+    public interface IContaContabilRepository
+    {
+        ContaContabilBO ConsultaConta(int idConta);
+        ContaContabilBO ConsultaContaParametrizada(string nomeDoParametro);
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using DataTransfer.DTO;
+
+namespace Domain.interfaces
+{
+    public interface ICreditoDeContaAReceberRepository
+    {
+        List<CreditoDeContaAReceberDTO> ListaCreditosDeContaAReceber(int idContaAReceber);
+        List<CreditoDeContaAReceberDTO> ListaCreditosDeContasAReceber(IEnumerable<int> idsContasAReceber);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using DataTransfer.DTO;
+
+namespace Domain.interfaces
+{
+    public interface IDebitoDeContaAPagarRepository
+    {
+        List<DebitoDeContaAPagarDTO> ListaDebitosDeContasAPagar(IEnumerable<int> idsContasAPagar);
+    }
+}

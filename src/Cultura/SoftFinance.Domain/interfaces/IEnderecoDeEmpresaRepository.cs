@@ -1,0 +1,9 @@
+using Domain.Administracao;
+
+namespace Domain.interfaces
+{
+    public interface IEnderecoDeEmpresaRepository
+    {
+        EnderecoDeEmpresaBO Consulta(int idEndereco);
+    }
+}

@@ -1,0 +1,9 @@
+using Domain.Packing;
+
+namespace Domain.interfaces
+{
+    public interface IFichaTecnicaPackingRepository
+    {
+        FichaTecnicaPackingBO Consulta(int idFichaTecnica);
+    }
+}

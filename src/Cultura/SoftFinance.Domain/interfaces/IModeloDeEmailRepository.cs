@@ -1,0 +1,9 @@
+using Domain.Administracao;
+
+namespace Domain.interfaces
+{
+    public interface IModeloDeEmailRepository
+    {
+        ModeloDeEmailBO Consulta(string tipo, int idEmpresa);
+    }
+}

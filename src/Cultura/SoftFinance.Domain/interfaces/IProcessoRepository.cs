@@ -1,0 +1,7 @@
+namespace Domain.interfaces
+{
+    public interface IProcessoRepository
+    {
+        int ProximoIdDeEvento();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Domain.Financeiro;
+
+namespace Domain.interfaces
+{
+    public interface IRecebimentoDeTituloRepository
+    {
+        List<RecebimentoDeTituloBO> ListaRecebimentosDaMovimentacao(int idMovimentacaoFinanceira);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.interfaces
+{
+    public interface IVersaoDeRequisicaoDeCompraRepository
+    {
+        int ConsultaNumeroDaUltimaVersao(int idRequisicao);
+    }
+}

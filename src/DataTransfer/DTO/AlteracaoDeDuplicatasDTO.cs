@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class AlteracaoDeDuplicatasDTO
+    {
+        public int? IdOrigem { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class AlteracaoDeVencimentoDTO
+    {
+        public int? IdOrigem { get; set; }
+    }
+}

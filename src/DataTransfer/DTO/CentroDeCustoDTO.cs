@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class CentroDeCustoDTO
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class ClienteFornecedorDTO
+    {
+        public int Id { get; set; }
+    }
+}

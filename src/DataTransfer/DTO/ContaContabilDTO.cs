@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class ContaContabilDTO
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace DataTransfer.DTO
+{
+    public class DebitoDeContaAPagarDTO
+    {
+        public int IdContaAPagar { get; set; }
+        public int IdLancamento { get; set; }
+        public int IdPartida { get; set; }
+        public int IdContaContabil { get; set; }
+        public int? IdImovelRural { get; set; }
+        public string Historico { get; set; }
+        public string NumeroDocumento { get; set; }
+        public decimal Valor { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class EmpresaDTO
+    {
+        public int Id { get; set; }
+    }
+}

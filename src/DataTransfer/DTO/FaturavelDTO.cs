@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class FaturavelDTO
+    {
+        public int Id { get; set; }
+    }
+}

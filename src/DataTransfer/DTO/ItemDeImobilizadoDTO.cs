@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class ItemDeImobilizadoDTO
+    {
+        public int Id { get; set; }
+    }
+}

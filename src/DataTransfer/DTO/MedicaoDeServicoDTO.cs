@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class MedicaoDeServicoDTO
+    {
+        public string Justificativa { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace DataTransfer.DTO
+{
+    public class ModeloDeEmailDTO
+    {
+        public string Tipo { get; set; }
+        public int IdEmpresa { get; set; }
+        public int IdConta { get; set; }
+        public string Assunto { get; set; }
+        public string Texto { get; set; }
+        public byte[] TimeStamp { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class ProtocoloDeCompraSemOrdemDTO
+    {
+        public int IdNota { get; set; }
+    }
+}

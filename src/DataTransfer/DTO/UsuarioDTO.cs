@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class UsuarioDTO
+    {
+        public int Id { get; set; }
+    }
+}

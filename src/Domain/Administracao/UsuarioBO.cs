@@ -1,0 +1,8 @@
+namespace Domain.Administracao
+{
+    public class UsuarioBO : BasicBO
+    {
+        public string Nome { get; set; }
+        public string Email { get; set; }
+    }
+}

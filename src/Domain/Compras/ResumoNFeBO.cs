@@ -1,0 +1,6 @@
+namespace Domain.Compras
+{
+    public class ResumoNFeBO : BasicBO
+    {
+    }
+}

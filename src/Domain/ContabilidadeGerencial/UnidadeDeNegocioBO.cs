@@ -1,0 +1,7 @@
+namespace Domain.ContabilidadeGerencial
+{
+    public class UnidadeDeNegocioBO : BasicBO
+    {
+        public string Nome { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.Estoques
+{
+    public class GrupoDeEstoqueBO : BasicBO
+    {
+        public int IdContaContabil { get; set; }
+    }
+}

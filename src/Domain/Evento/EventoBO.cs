@@ -1,0 +1,14 @@
+using System;
+
+namespace Domain.Evento
+{
+    public class EventoBO : BasicBO
+    {
+        public string Classe { get; set; }
+        public string Dados { get; set; }
+        public DateTime DataEHoraDaCriacao { get; set; }
+        public int? IdOrigem { get; set; }
+        public int IdUsuario { get; set; }
+        public string Origem { get; set; }
+    }
+}

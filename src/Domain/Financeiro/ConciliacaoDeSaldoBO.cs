@@ -1,0 +1,7 @@
+namespace Domain.Financeiro
+{
+    public class ConciliacaoDeSaldoBO : BasicBO
+    {
+        public int IdContaCorrente { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.Financeiro
+{
+    public class ContaDeAdiantamentoBO : BasicBO
+    {
+        public int IdTitular { get; set; }
+    }
+}

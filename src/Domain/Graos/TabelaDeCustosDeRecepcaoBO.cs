@@ -1,0 +1,6 @@
+namespace Domain.Graos
+{
+    public class TabelaDeCustosDeRecepcaoBO : BasicBO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Domain.Imobilizado
+{
+    public class ItemDeImobilizadoBO : BasicBO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Domain.Integracao
+{
+    public class TokenDeAutenticacaoBO : BasicBO
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.PlanejamentoAgricola
+{
+    public class LavouraBO : BasicBO
+    {
+        public int IdAnoAgricola { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Domain.Racoes
+{
+    public class ToleranciasPesagemIngredientesParaRacoesBO : BasicBO
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.Servicos
+{
+    public class ContratoDeServicosBO : BasicBO
+    {
+        public string NumeroContrato { get; set; }
+    }
+}

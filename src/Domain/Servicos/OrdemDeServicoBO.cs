@@ -1,0 +1,7 @@
+namespace Domain.Servicos
+{
+    public class OrdemDeServicoBO : BasicBO
+    {
+        public int NumeroDaOS { get; set; }
+    }
+}

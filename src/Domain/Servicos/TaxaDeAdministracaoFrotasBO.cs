@@ -1,0 +1,6 @@
+namespace Domain.Servicos
+{
+    public class TaxaDeAdministracaoFrotasBO : BasicBO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Domain.Vendas
+{
+    public class CfopBO : BasicBO
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.Vendas
+{
+    public class ClasseTributariaBO : BasicBO
+    {
+        public string Codigo { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Domain.Vendas
+{
+    public class SituacaoTributariaBO : BasicBO
+    {
+        public string Cst { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Infra.ADO
+{
+    public interface IConfigurations
+    {
+        T GetConfig<T>();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Infra.ADO
+{
+    public class ValidacoesParaNfsEletronicaConfig
+    {
+        public bool IsNotaPassivelDeOmissaoDeValores { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using System.ComponentModel;
+
+namespace Infra.Type
+{
+    public class ExtendedBindingList<T> : BindingList<T>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace dto
+{
+    public class PagamentoDeTitulosDTO
+    {
+        public string Justificativa { get; set; }
+    }
+}
