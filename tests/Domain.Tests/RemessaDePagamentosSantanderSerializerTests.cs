@@ -101,5 +101,42 @@ namespace Domain.Tests
             Assert.Equal("000000000000150025", linhas[2].Substring(119, 15).PadLeft(18, '0'));
             Assert.Equal("000003000013", linhas[12].Substring(17, 12));
         }
+
+        private static string[] serializa(RemessaDePagamentosDTO remessa) =>
+            new RemessaDePagamentosSantanderSerializer().Serializa(remessa).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+
+        [Fact]
+        public void Serializa_LoteDeTedSegueOsDepositosNumeradoEmSequenciaComNomeTruncado()
+        {
+            var remessa = CriaRemessa();
+            remessa.LoteDeTed = new RemessaDePagamentosDTO.LoteDeDepositos
+            {
+                Cabecalho = cabecalhoDeLote(4),
+                Depositos = new List<RemessaDePagamentosDTO.Deposito> { new RemessaDePagamentosDTO.Deposito { SegmentoA = segmentoA(4, 9, "TRANSPORTADORA GRAOS DO CERRADO LTDA", 10m) } },
+                Rodape = rodapeDeLote(4, 3, 10m)
+            };
+
+            var linhas = serializa(remessa);
+
+            Assert.All(linhas, l => Assert.Equal(240, l.Length));
+            Assert.Equal(new[] { "0001", "0001", "0001", "0004", "0004", "0004", "0002" }, linhas.Skip(1).Take(7).Select(l => l.Substring(3, 4)));
+            Assert.Equal("031", linhas[1].Substring(13, 3));
+            Assert.Equal("00001A", linhas[5].Substring(8, 6));
+            Assert.Equal("TRANSPORTADORA GRAOS DO CERRADCP-9", linhas[5].Substring(43, 34));
+        }
+
+        [Fact]
+        public void Serializa_PixSemChaveInformaAContaDoFavorecidoQueOPixComChaveZera()
+        {
+            var remessa = CriaRemessa();
+            remessa.LoteDePixSemChave = CriaRemessa().LoteDePixComChave;
+
+            var linhas = serializa(remessa);
+
+            Assert.All(linhas, l => Assert.Equal(240, l.Length));
+            Assert.Equal("03300000 000000000000  JOAO DA SILVA", linhas[5].Substring(20, 36));
+            Assert.Equal("03304321 0000010020035 JOAO DA SILVA", linhas[9].Substring(20, 36));
+            Assert.Equal("joao@exemplo.com.br", linhas[10].Substring(127, 19));
+        }
     }
 }
