@@ -19,7 +19,8 @@ namespace Infra.Email
 
             using (var cliente = new SmtpClient())
             {
-                cliente.Connect(parametros.Host, parametros.Porta, parametros.IsSslHabilitado ? SecureSocketOptions.Auto : SecureSocketOptions.None);
+                cliente.Connect(parametros.Host, parametros.Porta, !parametros.IsSslHabilitado ? SecureSocketOptions.None
+                    : parametros.Porta == 465 ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.StartTls);
                 if (!string.IsNullOrEmpty(parametros.Token))
                     cliente.Authenticate(new SaslMechanismOAuth2(parametros.NomeDoUsuario, parametros.Token));
                 else if (!string.IsNullOrEmpty(parametros.NomeDoUsuario))
