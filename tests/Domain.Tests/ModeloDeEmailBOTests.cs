@@ -1,0 +1,32 @@
+using System;
+using DataTransfer.DTO;
+using Domain.Administracao;
+using Domain.interfaces;
+using Moq;
+using Xunit;
+
+namespace Domain.Tests
+{
+    public class ModeloDeEmailBOTests
+    {
+        [Fact]
+        public void AtualizaCopiaOsCamposEAContaEConsultadaPeloIdConta()
+        {
+            var conta = new ContaDeEmailBO { Id = 2 };
+            var repositorio = new Mock<IRepositorio>();
+            repositorio.Setup(r => r.ContasDeEmails.ConsultaConta(2)).Returns(conta);
+            var modelo = new ModeloDeEmailBO { Repositorio = repositorio.Object };
+            var dto = new ModeloDeEmailDTO { Tipo = "Aprovacao", IdEmpresa = 3, IdConta = 2, Assunto = "Requisição", Texto = "<p>[Link]</p>", TimeStamp = new byte[] { 1 } };
+
+            modelo.Atualiza(dto);
+
+            Assert.Equal((dto.Tipo, dto.IdEmpresa, dto.IdConta, dto.Assunto, dto.Texto, dto.TimeStamp), (modelo.Tipo, modelo.IdEmpresa, modelo.IdConta, modelo.Assunto, modelo.Texto, modelo.TimeStamp));
+            Assert.Same(conta, modelo.Conta);
+            Assert.Same(repositorio.Object, conta.Repositorio);
+
+            dto.IdConta = 5;
+            modelo.Atualiza(dto);
+            Assert.Equal("Conta de e-mail não encontrada!", Assert.Throws<Exception>(() => modelo.Conta).Message);
+        }
+    }
+}
