@@ -198,6 +198,21 @@ namespace Domain.Tests
         }
 
         [Fact]
+        public void Contabiliza_PartidaUnicaZerada_RecebeOValorDaMovimentacao()
+        {
+            var partidas = new List<LancamentoContabilDTO.Partida>
+            {
+                new LancamentoContabilDTO.Partida { IdContaContabil = 611, ValorDebito = 0m },
+                new LancamentoContabilDTO.Partida { IdContaContabil = 101, ValorCredito = 0m }
+            };
+
+            var lancamento = criaMovimentacao(criaRepositorio(), "SAIDA", null, 250m).Contabiliza(new LancamentoContabilDTO { Partidas = partidas });
+
+            Assert.Equal((611, 250m), (Assert.Single(lancamento.Debitos).IdContaContabil, lancamento.Debitos.Single().ValorDebito.Value));
+            Assert.Equal((101, 250m), (Assert.Single(lancamento.Creditos).IdContaContabil, lancamento.Creditos.Single().ValorCredito.Value));
+        }
+
+        [Fact]
         public void Contabiliza_AdiantamentoDeCliente_DebitaOBancoContraAContaDeAdiantamentos()
         {
             var repositorio = criaRepositorio();

@@ -211,10 +211,11 @@ namespace Domain.Tests
         [Theory]
         [InlineData(null, "segredo")]
         [InlineData("token-oauth", "auth=Bearer token-oauth")]
+        [InlineData(null, null)]
         public void ReportaAprovacao_EnviaAoSolicitanteDaUltimaSolicitacao(string token, string credencial)
         {
             transacoesDoLog((1, "SOLICITAÇÃO DE APROVAÇÃO", "ana"), (2, "SOLICITAÇÃO DE APROVAÇÃO", "bruno"), (3, "SOLICITAÇÃO DE PRÉ-APROVAÇÃO", "carla"));
-            var servidor = new ServidorSmtpDeTeste();
+            var servidor = new ServidorSmtpDeTeste(ofereceAutenticacao: credencial != null);
             conta.Porta = servidor.Porta;
             conta.Token = token;
 
@@ -227,8 +228,11 @@ namespace Domain.Tests
             Assert.Equal("compras@fazenda.com.br", mensagem.From.Mailboxes.Single().Address);
             Assert.Equal("suprimentos@fazenda.com.br", mensagem.ReplyTo.Mailboxes.Single().Address);
             Assert.Contains("RCPT TO:<bruno@fazenda.com.br>", servidor.Comandos);
-            var autenticacao = servidor.Comandos.Single(c => c.StartsWith("AUTH")).Split(' ');
-            Assert.Contains(credencial, Encoding.UTF8.GetString(Convert.FromBase64String(autenticacao.Last())));
+            var autenticacao = servidor.Comandos.Where(c => c.StartsWith("AUTH")).Select(c => Encoding.UTF8.GetString(Convert.FromBase64String(c.Split(' ').Last())));
+            if (credencial == null)
+                Assert.Empty(autenticacao);
+            else
+                Assert.Contains(credencial, Assert.Single(autenticacao));
         }
 
         [Fact]

@@ -9,19 +9,21 @@ using System.Threading.Tasks;
 
 namespace Domain.Tests
 {
-    // Minimal SMTP listener on 127.0.0.1: records the commands and the DATA of each message; stops by itself after 20 s.
+    // Minimal SMTP listener on 127.0.0.1, with or without AUTH: records the commands and the DATA of each message; stops by itself after 20 s.
     public sealed class ServidorSmtpDeTeste : IDisposable
     {
         private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         private readonly CancellationTokenSource limite = new CancellationTokenSource(TimeSpan.FromSeconds(20));
         private readonly Task tarefa;
+        private readonly bool ofereceAutenticacao;
 
         public int Porta { get; }
         public List<string> Comandos { get; } = new List<string>();
         public List<string> Mensagens { get; } = new List<string>();
 
-        public ServidorSmtpDeTeste()
+        public ServidorSmtpDeTeste(bool ofereceAutenticacao = true)
         {
+            this.ofereceAutenticacao = ofereceAutenticacao;
             listener.Start();
             Porta = ((IPEndPoint)listener.LocalEndpoint).Port;
             tarefa = Task.Run(Atende);
@@ -45,7 +47,7 @@ namespace Domain.Tests
                             Comandos.Add(linha);
                             var comando = linha.ToUpperInvariant();
                             if (comando.StartsWith("EHLO"))
-                                await escritor.WriteLineAsync("250-localhost\r\n250 AUTH PLAIN LOGIN");
+                                await escritor.WriteLineAsync(ofereceAutenticacao ? "250-localhost\r\n250 AUTH PLAIN LOGIN" : "250 localhost");
                             else if (comando.StartsWith("AUTH"))
                                 await escritor.WriteLineAsync("235 OK");
                             else if (comando.StartsWith("DATA"))

@@ -64,6 +64,12 @@ namespace Domain.ContabilidadeGerencial
         public void RecalculaDebitos()
         {
             var debitos = Debitos.ToList();
+            if (debitos.Count == 1 && Valor.HasValue)
+            {
+                debitos[0].ValorDebito = Valor;
+                return;
+            }
+
             var soma = debitos.Sum(p => p.ValorDebito.Value);
             if (soma == 0 || !Valor.HasValue)
                 return;
@@ -76,6 +82,12 @@ namespace Domain.ContabilidadeGerencial
         public void RecalculaCreditos()
         {
             var creditos = Creditos.ToList();
+            if (creditos.Count == 1 && Valor.HasValue)
+            {
+                creditos[0].ValorCredito = Valor;
+                return;
+            }
+
             var soma = creditos.Sum(p => p.ValorCredito.Value);
             if (soma == 0 || !Valor.HasValue)
                 return;

@@ -21,10 +21,13 @@ namespace Infra.Email
             {
                 cliente.Connect(parametros.Host, parametros.Porta, !parametros.IsSslHabilitado ? SecureSocketOptions.None
                     : parametros.Porta == 465 ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.StartTls);
-                if (!string.IsNullOrEmpty(parametros.Token))
-                    cliente.Authenticate(new SaslMechanismOAuth2(parametros.NomeDoUsuario, parametros.Token));
-                else if (!string.IsNullOrEmpty(parametros.NomeDoUsuario))
-                    cliente.Authenticate(parametros.NomeDoUsuario, parametros.Senha);
+                if (cliente.Capabilities.HasFlag(SmtpCapabilities.Authentication))
+                {
+                    if (!string.IsNullOrEmpty(parametros.Token))
+                        cliente.Authenticate(new SaslMechanismOAuth2(parametros.NomeDoUsuario, parametros.Token));
+                    else if (!string.IsNullOrEmpty(parametros.NomeDoUsuario))
+                        cliente.Authenticate(parametros.NomeDoUsuario, parametros.Senha);
+                }
                 cliente.Send(mensagem);
                 cliente.Disconnect(true);
             }
