@@ -44,6 +44,21 @@ namespace Domain.Tests
         }
 
         [Fact]
+        public void IdUsuarioSolicitante_QuemOuveOSolicitanteLeONovo()
+        {
+            var repositorio = new Mock<IRepositorio>();
+            repositorio.Setup(r => r.Usuarios.Consulta(It.IsAny<int>())).Returns((int id) => new UsuarioBO { Id = id });
+            var aprovacao = new AprovacaoBO { Repositorio = repositorio.Object, IdUsuarioSolicitante = 12 };
+            Assert.Equal(12, aprovacao.UsuarioSolicitante.Id);
+            var lido = 0;
+            aprovacao.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(aprovacao.UsuarioSolicitante)) lido = aprovacao.UsuarioSolicitante.Id; };
+
+            aprovacao.IdUsuarioSolicitante = 7;
+
+            Assert.Equal(7, lido);
+        }
+
+        [Fact]
         public void AtualizaDeAprovacaoExistenteSoMudaSituacaoDataEAvaliador()
         {
             var aprovacao = new AprovacaoBO();

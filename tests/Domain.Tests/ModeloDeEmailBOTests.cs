@@ -28,5 +28,20 @@ namespace Domain.Tests
             modelo.Atualiza(dto);
             Assert.Equal("Conta de e-mail não encontrada!", Assert.Throws<Exception>(() => modelo.Conta).Message);
         }
+
+        [Fact]
+        public void IdConta_QuemOuveAContaLeANova()
+        {
+            var repositorio = new Mock<IRepositorio>();
+            repositorio.Setup(r => r.ContasDeEmails.ConsultaConta(It.IsAny<int>())).Returns((int id) => new ContaDeEmailBO { Id = id });
+            var modelo = new ModeloDeEmailBO { Repositorio = repositorio.Object, IdConta = 2 };
+            Assert.Equal(2, modelo.Conta.Id);
+            var lida = 0;
+            modelo.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(modelo.Conta)) lida = modelo.Conta.Id; };
+
+            modelo.IdConta = 5;
+
+            Assert.Equal(5, lida);
+        }
     }
 }

@@ -290,26 +290,88 @@ namespace Domain.Tests
             Assert.Equal("100.00 = 102/5:|100.00 101/:100.00|", descreve(irpf));
         }
 
-        [Fact]
-        public void ContabilizaIRPF_DePagamentoDeCartao_DebitaAsComprasDoVencimentoContraOBanco()
+        private static MovimentacaoFinanceiraBO criaPagamentoDeCartao(Mock<IRepositorio> repositorio, decimal valor, params LancamentoContabilBO.Partida[] debitosDaCompra)
         {
-            var repositorio = criaRepositorio();
             repositorio.Setup(r => r.TransferenciasEntreContas.Consulta(3)).Returns(new TransferenciaEntreContasBO { Id = 3, IsPagamentoDeCartao = true, IdContaDeDestino = 2 });
             repositorio.Setup(r => r.MovimentacoesFinanceiras.ListaPagamentosDaContaEVencimento(2, new DateTime(2025, 3, 15)))
                 .Returns(new List<MovimentacaoFinanceiraBO> { new MovimentacaoFinanceiraBO { Id = 31, Valor = 100m, IdClienteFornecedor = 8 } });
-            var lancamentoDaCompra = criaLancamento(repositorio.Object, 100m, criaPartida(7, 100m, null), criaPartida(12, null, 100m));
+            var lancamentoDaCompra = criaLancamento(repositorio.Object, 100m, debitosDaCompra.Append(criaPartida(12, null, 100m)).ToArray());
             lancamentoDaCompra.IdOrigem = 31;
             repositorio.Setup(r => r.LancamentosContabeis.Lista("MovimentacaoFinanceira", It.IsAny<IEnumerable<int>>())).Returns(new List<LancamentoContabilBO> { lancamentoDaCompra });
             repositorio.Setup(r => r.LancamentosContabeis.Lista("Adiantamento", It.IsAny<IEnumerable<int>>())).Returns(new List<LancamentoContabilBO>());
             repositorio.Setup(r => r.PagamentosDeTitulos.ListaPagamentosDasMovimentacoes(It.IsAny<IEnumerable<int>>())).Returns(new List<PagamentoDeTituloBO>());
             repositorio.Setup(r => r.DebitosDeContasAPagar.ListaDebitosDeContasAPagar(It.IsAny<IEnumerable<int>>())).Returns(new List<DebitoDeContaAPagarDTO>());
-            var movimentacao = criaMovimentacao(repositorio, "SAIDA", null);
+            var movimentacao = criaMovimentacao(repositorio, "SAIDA", null, valor);
             movimentacao.IdTransferencia = 3;
             movimentacao.DataVencimento = new DateTime(2025, 3, 1);
+            return movimentacao;
+        }
+
+        [Fact]
+        public void ContabilizaIRPF_DePagamentoDeCartao_DebitaAsComprasDoVencimentoContraOBanco()
+        {
+            var repositorio = criaRepositorio();
+            var movimentacao = criaPagamentoDeCartao(repositorio, 100m, criaPartida(7, 100m, null));
 
             var irpf = movimentacao.ContabilizaIRPF(criaLancamento(repositorio.Object, 100m, criaPartida(12, 100m, null), criaPartida(1, null, 100m)));
 
             Assert.Equal("100.00 = 107/8:100.00| 101/:|100.00", descreve(irpf));
+        }
+
+        [Fact]
+        public void ContabilizaIRPF_DePagamentoDeCartaoComTitulo_RateiaCadaCompraUmaVez()
+        {
+            var repositorio = criaRepositorio();
+            var movimentacao = criaPagamentoDeCartao(repositorio, 300m, criaPartida(7, 33.33m, null), criaPartida(8, 33.33m, null), criaPartida(9, 33.34m, null));
+            repositorio.Setup(r => r.MovimentacoesFinanceiras.ListaPagamentosDaContaEVencimento(2, new DateTime(2025, 3, 15))).Returns(new List<MovimentacaoFinanceiraBO>
+            {
+                new MovimentacaoFinanceiraBO { Id = 31, Valor = 100m, IdClienteFornecedor = 8 },
+                new MovimentacaoFinanceiraBO { Id = 32, Valor = 200m, Origem = "Contas a pagar" }
+            });
+            repositorio.Setup(r => r.PagamentosDeTitulos.ListaPagamentosDasMovimentacoes(It.IsAny<IEnumerable<int>>())).Returns(new List<PagamentoDeTituloBO> { new PagamentoDeTituloBO { IdContaAPagar = 4, IdFornecedor = 6, ValorPrincipal = 200m } });
+            repositorio.Setup(r => r.DebitosDeContasAPagar.ListaDebitosDeContasAPagar(It.IsAny<IEnumerable<int>>())).Returns(new List<DebitoDeContaAPagarDTO> { new DebitoDeContaAPagarDTO { IdContaAPagar = 4, IdContaContabil = 3, Valor = 200m } });
+
+            var irpf = movimentacao.ContabilizaIRPF(criaLancamento(repositorio.Object, 300m, criaPartida(12, 300m, null), criaPartida(1, null, 300m)));
+
+            Assert.Equal("300.00 = 107/8:33.33| 108/8:33.33| 109/8:33.34| 103/6:200.00| 101/:|300.00", descreve(irpf));
+        }
+
+        [Fact]
+        public void ContabilizaIRPF_DePagamentoDeCartaoComDescontoESemTitulos_LevaOCreditoDoDesconto()
+        {
+            var repositorio = criaRepositorio();
+            var movimentacao = criaPagamentoDeCartao(repositorio, 95m, criaPartida(7, 100m, null));
+
+            var irpf = movimentacao.ContabilizaIRPF(criaLancamento(repositorio.Object, 100m, criaPartida(12, 100m, null), criaPartida(1, null, 95m), criaPartida(30, null, 5m)));
+
+            Assert.Equal("100.00 = 107/8:100.00| 130/:|5.00 101/:|95.00", descreve(irpf));
+        }
+
+        [Fact]
+        public void ContabilizaIRPF_ContaSemContaIRPF_LancaOErroEmVezDeDevolverNulo()
+        {
+            var repositorio = criaRepositorio();
+            repositorio.Setup(r => r.ContasContabeis.ConsultaConta(3)).Returns(new ContaContabilBO { Id = 3 });
+
+            Assert.Throws<InvalidOperationException>(() => criaMovimentacao(repositorio, "SAIDA", "Adiantamento").ContabilizaIRPF(criaLancamento(repositorio.Object, 100m, criaPartida(3, 100m, null), criaPartida(1, null, 100m))));
+        }
+
+        [Fact]
+        public void IdClienteFornecedorEIdTransferencia_QuemOuveOAvisoLeOCadastroNovo()
+        {
+            var repositorio = criaRepositorio();
+            repositorio.Setup(r => r.ClientesFornecedores.Consulta(It.IsAny<int>())).Returns((int id) => new ClienteFornecedorBO { Id = id });
+            repositorio.Setup(r => r.TransferenciasEntreContas.Consulta(It.IsAny<int>())).Returns((int id) => new TransferenciaEntreContasBO { Id = id });
+            var movimentacao = criaMovimentacao(repositorio, "SAIDA", null);
+            movimentacao.IdTransferencia = 3;
+            Assert.Equal((5, 3), (movimentacao.ClienteFornecedor.Id, movimentacao.Transferencia.Id));
+            var lidos = new List<int>();
+            movimentacao.PropertyChanged += (s, e) => lidos.Add(e.PropertyName == nameof(movimentacao.ClienteFornecedor) ? movimentacao.ClienteFornecedor.Id : movimentacao.Transferencia.Id);
+
+            movimentacao.IdClienteFornecedor = 6;
+            movimentacao.IdTransferencia = 4;
+
+            Assert.Equal(new[] { 6, 3, 4, 4 }, lidos);
         }
     }
 }

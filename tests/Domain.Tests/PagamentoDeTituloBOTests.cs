@@ -45,6 +45,18 @@ namespace Domain.Tests
         }
 
         [Fact]
+        public void IdFornecedor_OutroTrocaOFornecedorJaLido()
+        {
+            fornecedores.Setup(f => f.Consulta(It.IsAny<int>())).Returns((int id) => new ClienteFornecedorBO { Id = id });
+            var pagamento = new PagamentoDeTituloBO(repositorio.Object) { IdFornecedor = 5 };
+            Assert.Equal(5, pagamento.Fornecedor.Id);
+
+            pagamento.IdFornecedor = 6;
+
+            Assert.Equal(6, pagamento.Fornecedor.Id);
+        }
+
+        [Fact]
         public void Fornecedor_InexistenteLancaExcecao()
         {
             var pagamento = new PagamentoDeTituloBO(repositorio.Object) { IdFornecedor = 9 };

@@ -46,5 +46,33 @@ namespace Domain.Tests
 
             Assert.Equal((77, 77, 21), (irpf.IdOrigem.Value, irpf.Partidas[0].IdLancamentoProvisao, irpf.Partidas[0].IdPartidaProvisao));
         }
+
+        [Fact]
+        public void ContabilizaBaixaDeContaAReceberPorAdiantamento_ContaAReceberInexistenteLancaOErroEmVezDeDevolverNulo()
+        {
+            var repositorio = new Mock<IRepositorio>();
+            repositorio.Setup(r => r.ContasContabeis.ConsultaConta(It.IsAny<int>())).Returns((int id) => new ContaContabilBO { Id = id, IdContaIRPF = 100 + id });
+            repositorio.Setup(r => r.Faturas.ListaRetencoesDeContaAReceber(4)).Returns(new List<RetencaoEmRecebimentoDeTituloDTO> { new RetencaoEmRecebimentoDeTituloDTO { IdContaContabil = 3, NomeDoDesconto = "Funrural" } });
+            repositorio.Setup(r => r.ContasAReceber.Consulta(4)).Returns((ContaAReceberBO)null);
+            repositorio.Setup(r => r.CreditosDeContasAReceber.ListaCreditosDeContaAReceber(4)).Returns(new List<CreditoDeContaAReceberDTO>());
+            var lancamento = new LancamentoContabilBO { Repositorio = repositorio.Object, DataReferencia = new DateTime(2025, 3, 10), Historico = "Baixa", Valor = 90m };
+            lancamento.AdicionaPartida(new LancamentoContabilBO.Partida { IdContaContabil = 2, ValorDebito = 90m });
+            var recebimento = new RecebimentoDeTituloBO { Repositorio = repositorio.Object, IdContaAReceber = 4 };
+
+            Assert.Equal("Conta a receber 4 não encontrada!", Assert.Throws<Exception>(() => recebimento.ContabilizaBaixaDeContaAReceberPorAdiantamento(lancamento)).Message);
+        }
+
+        [Fact]
+        public void IdContaAReceber_OutroTrocaAContaJaLida()
+        {
+            var repositorio = new Mock<IRepositorio>();
+            repositorio.Setup(r => r.ContasAReceber.Consulta(It.IsAny<int>())).Returns((int id) => new ContaAReceberBO { Id = id });
+            var recebimento = new RecebimentoDeTituloBO { Repositorio = repositorio.Object, IdContaAReceber = 4 };
+            Assert.Equal(4, recebimento.ContaAReceber.Id);
+
+            recebimento.IdContaAReceber = 5;
+
+            Assert.Equal(5, recebimento.ContaAReceber.Id);
+        }
     }
 }

@@ -100,6 +100,7 @@ namespace Domain.Tests
             Assert.Equal("000000000000025250", linhas[11].Substring(23, 18));
             Assert.Equal("000000000000150025", linhas[2].Substring(119, 15).PadLeft(18, '0'));
             Assert.Equal("000003000013", linhas[12].Substring(17, 12));
+            Assert.Equal(new[] { "00001J", "00002J" }, linhas.Skip(9).Take(2).Select(l => l.Substring(8, 6)));
         }
 
         private static string[] serializa(RemessaDePagamentosDTO remessa) =>

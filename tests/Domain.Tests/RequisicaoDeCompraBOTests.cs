@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text;
 using DataTransfer.DTO;
 using Domain.Administracao;
 using Domain.Compras;
+using Domain.ContabilidadeGerencial;
+using Domain.Estoques;
 using Domain.Evento;
+using Domain.Imobilizado;
 using Domain.interfaces;
 using MimeKit;
 using Moq;
@@ -68,6 +72,32 @@ namespace Domain.Tests
             Assert.Equal(new[] { "Filtro de óleo", "Correia" }, requisicao.Itens.Select(i => i.NomeDoItem));
             Assert.All(requisicao.Itens, i => Assert.Equal(42, i.IdRequisicaoDeCompra));
             Assert.All(requisicao.Itens, i => Assert.Same(repositorio.Object, i.Repositorio));
+        }
+
+        [Fact]
+        public void MudarUmId_QuemOuveOAvisoLeOCadastroNovo()
+        {
+            usuarios.Setup(u => u.Consulta(It.IsAny<int>())).Returns((int id) => new UsuarioBO { Id = id });
+            repositorio.Setup(r => r.Empresas.ConsultaEmpresa(It.IsAny<int>())).Returns((int id) => new EmpresaBO { Id = id });
+            repositorio.Setup(r => r.CentrosDeCustos.Consulta(It.IsAny<int>())).Returns((int id) => new CentroDeCustoBO { Id = id });
+            repositorio.Setup(r => r.ItensDeEstoque.Consulta(It.IsAny<int>())).Returns((int id) => new ItemDeEstoqueBO { Id = id });
+            repositorio.Setup(r => r.UnidadesDeMedida.ConsultaUnidade(It.IsAny<int>())).Returns((int id) => new UnidadeDeMedidaBO { Id = id });
+            repositorio.Setup(r => r.ItensDoImobilizado.Consulta(It.IsAny<int>())).Returns((int id) => new ItemDeImobilizadoBO { Id = id });
+            var requisicao = new RequisicaoDeCompraBO { Repositorio = repositorio.Object, IdUsuario = 1, IdEmpresa = 1, IdCentroDeCusto = 1 };
+            var item = new RequisicaoDeCompraBO.Item { Repositorio = repositorio.Object, IdItemDeEstoque = 1, IdUnidadeDeMedida = 1, IdItemDeImobilizado = 1 };
+            Assert.Equal(6, new BasicBO[] { requisicao.Usuario, requisicao.Empresa, requisicao.CentroDeCusto, item.ItemDeEstoque, item.UnidadeDeMedida, item.ItemDeImobilizado }.Sum(b => b.Id));
+            var lidos = new List<int>();
+            PropertyChangedEventHandler ouvinte = (s, e) => { if (s.GetType().GetProperty(e.PropertyName).GetValue(s) is BasicBO bo) lidos.Add(bo.Id); };
+            requisicao.PropertyChanged += ouvinte;
+            item.PropertyChanged += ouvinte;
+
+            requisicao.IdUsuario = requisicao.IdEmpresa = 2;
+            requisicao.IdCentroDeCusto = 2;
+            item.IdItemDeEstoque = 2;
+            item.IdUnidadeDeMedida = 2;
+            item.IdItemDeImobilizado = 2;
+
+            Assert.Equal(new[] { 2, 2, 2, 2, 2, 2 }, lidos);
         }
 
         [Theory]

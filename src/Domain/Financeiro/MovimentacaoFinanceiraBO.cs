@@ -245,9 +245,9 @@ namespace Domain.Financeiro
                 if (idClienteFornecedor == value)
                     return;
                 idClienteFornecedor = value;
+                clienteFornecedor = null;
                 OnPropertyChanged(nameof(ClienteFornecedor));
                 OnPropertyChanged(nameof(IdClienteFornecedor));
-                clienteFornecedor = null;
             }
         }
 
@@ -271,9 +271,9 @@ namespace Domain.Financeiro
                 if (Nullable.Equals(idTransferencia, value))
                     return;
                 idTransferencia = value;
+                transferencia = null;
                 OnPropertyChanged(nameof(IsTransferencia));
                 OnPropertyChanged(nameof(IdTransferencia));
-                transferencia = null;
             }
         }
 
@@ -1156,7 +1156,7 @@ namespace Domain.Financeiro
                     Repositorio = repositorio
                 };
 
-                var coeficienteDeRateio = Valor / (movimentacoesAPagarVencimentoIgual.Sum(p => p.Valor) +
+                var coeficienteDeRateio = Valor / (faturasPagasNoMesDoVencimento.Sum(p => p.Valor) +
                                                    adtos.Sum(a => a.Valor) +
                                                    movimetacoesPagarTitulo.Sum(p => p.Valor));
 
@@ -1240,7 +1240,7 @@ namespace Domain.Financeiro
                     var partida = new LancamentoIRPFBO.Partida
                     {
                         HistoricoComplementar = partidaNaoAssociada.ContaContabil.ContaIrpf?.Nome?.ToUpper(),
-                        IdClienteFornecedor = pagamentosDesteLote.First()?.IdFornecedor,
+                        IdClienteFornecedor = pagamentosDesteLote.FirstOrDefault()?.IdFornecedor,
                         IdContaIRPF = partidaNaoAssociada.ContaContabil.IdContaIRPF.Value,
                         IdImovelRural = idImovelRuralPreDominanteEmContasAPagar,
                         IdLancamentoProvisao = lancamentoContabil.Id,
@@ -1290,7 +1290,7 @@ namespace Domain.Financeiro
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
 

@@ -39,9 +39,9 @@ namespace Domain.Administracao
                 if (idUsuarioSolicitante != value)
                 {
                     idUsuarioSolicitante = value;
+                    usuarioSoliciante = null;
                     OnPropertyChanged(nameof(UsuarioSolicitante));
                     OnPropertyChanged(nameof(IdUsuarioSolicitante));
-                    usuarioSoliciante = null;
                 }
             }
         }

@@ -44,9 +44,9 @@ namespace Domain.Administracao
                 if (idConta != value)
                 {
                     idConta = value;
+                    conta = null;
                     OnPropertyChanged(nameof(Conta));
                     OnPropertyChanged(nameof(IdConta));
-                    conta = null;
                 }
             }
         }

@@ -57,9 +57,9 @@ namespace Domain.Compras
                     return;
                 }
                 idUsuario = value;
+                usuario = null;
                 OnPropertyChanged(nameof(Usuario));
                 OnPropertyChanged(nameof(IdUsuario));
-                usuario = null;
             }
         }
         [JsonProperty]
@@ -73,9 +73,9 @@ namespace Domain.Compras
                     return;
                 }
                 idEmpresa = value;
+                empresa = null;
                 OnPropertyChanged(nameof(Empresa));
                 OnPropertyChanged(nameof(IdEmpresa));
-                empresa = null;
             }
         }
         [JsonProperty]
@@ -89,9 +89,9 @@ namespace Domain.Compras
                     return;
                 }
                 idCentroDeCusto = value;
+                centroDeCusto = null;
                 OnPropertyChanged(nameof(CentroDeCusto));
                 OnPropertyChanged(nameof(IdCentroDeCusto));
-                centroDeCusto = null;
             }
         }
         [JsonProperty]
@@ -928,9 +928,9 @@ namespace Domain.Compras
                         return;
                     }
                     idItemDeEstoque = value;
+                    itemDeEstoque = null;
                     OnPropertyChanged(nameof(ItemDeEstoque));
                     OnPropertyChanged(nameof(IdItemDeEstoque));
-                    itemDeEstoque = null;
                 }
             }
             [JsonProperty]
@@ -1028,9 +1028,9 @@ namespace Domain.Compras
                         return;
                     }
                     idUnidadeDeMedida = value;
+                    unidadeDeMedida = null;
                     OnPropertyChanged(nameof(UnidadeDeMedida));
                     OnPropertyChanged(nameof(IdUnidadeDeMedida));
-                    unidadeDeMedida = null;
                 }
             }
             [JsonProperty]
@@ -1058,9 +1058,9 @@ namespace Domain.Compras
                         return;
                     }
                     idItemDeImobilizado = value;
+                    itemDeImobilizado = null;
                     OnPropertyChanged(nameof(ItemDeImobilizado));
                     OnPropertyChanged(nameof(IdItemDeImobilizado));
-                    itemDeImobilizado = null;
                 }
             }
             [JsonProperty]

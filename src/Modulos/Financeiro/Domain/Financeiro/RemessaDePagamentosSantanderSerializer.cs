@@ -385,13 +385,14 @@ namespace Domain.Financeiro
                 linha += new string(' ', 10); // Uso Exclusivo do Sistema de Pagamentos (PGTO)
                 this.builder.AppendLine(linha);
 
+                int numeroDoRegistro = 0;
                 foreach (var pagamento in lote.TitulosEmCobranca)
                 {
                     linha = string.Empty;
                     linha += pagamento.CodigoDoBanco.ToString("000");
                     linha += pagamento.CodigoDoLote.ToString("0000");
                     linha += pagamento.TipoDeRegistro.ToString("0");
-                    linha += pagamento.NumeroDoRegistro.ToString("00000");
+                    linha += (++numeroDoRegistro).ToString("00000");
                     linha += pagamento.Segmento;
                     linha += pagamento.TipoDeMovimento.ToString("0");
                     linha += pagamento.CodigoDaInstrucao.ToString("00");
@@ -415,7 +416,7 @@ namespace Domain.Financeiro
                     linha += pagamento.CodigoDoBanco.ToString("000");
                     linha += pagamento.CodigoDoLote.ToString("0000");
                     linha += pagamento.TipoDeRegistro.ToString("0");
-                    linha += pagamento.NumeroDoRegistro.ToString("00000");
+                    linha += (++numeroDoRegistro).ToString("00000");
                     linha += pagamento.Segmento;
                     linha += new string(' ', 1);
                     linha += pagamento.TipoDeMovimento.ToString("00");

@@ -231,6 +231,7 @@ namespace Domain.Financeiro
                 if (_idFornecedor != value)
                 {
                     _idFornecedor = value;
+                    _fornecedor = null;
                     OnPropertyChanged(nameof(Fornecedor));
                     OnPropertyChanged(nameof(IdFornecedor));
                 }

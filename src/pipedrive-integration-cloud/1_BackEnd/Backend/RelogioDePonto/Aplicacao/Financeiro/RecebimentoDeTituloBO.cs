@@ -43,6 +43,7 @@ namespace Domain.Financeiro
                 if (_idContaAReceber != value)
                 {
                     _idContaAReceber = value;
+                    _contaAReceber = null;
                     OnPropertyChanged(nameof(ContaAReceber));
                     OnPropertyChanged(nameof(IdContaAReceber));
                 }
@@ -372,7 +373,7 @@ namespace Domain.Financeiro
             }
             catch
             {
-                return default(LancamentoIRPFBO);
+                throw;
             }
         }
         #endregion
