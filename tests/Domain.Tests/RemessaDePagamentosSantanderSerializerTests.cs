@@ -71,7 +71,7 @@ namespace Domain.Tests
                     {
                         new RemessaDePagamentosDTO.TituloEmCobranca
                         {
-                            CodigoDoBanco = 33, CodigoDoLote = 3, TipoDeRegistro = 3, NumeroDoRegistro = 1, Segmento = "J",
+                            CodigoDoBanco = 33, CodigoDoLote = 3, TipoDeRegistro = 3, Segmento = "J",
                             CodigoDeBarras = new string('1', 44), NomeDoFavorecido = "COOPERATIVA AGRICOLA", DataDeVencimento = data,
                             ValorNominalDoTitulo = 250m, ValorDosAcrescimos = 2.5m, DataDePagamento = data, ValorDoPagamento = 252.5m,
                             SeuNumero = "NF 123", TipoDeInscricaoDoFavorecido = 2, InscricaoDoFavorecido = "98765432000110",

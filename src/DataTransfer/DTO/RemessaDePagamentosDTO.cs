@@ -128,7 +128,6 @@ namespace DataTransfer.DTO
             public int CodigoDoBanco { get; set; }
             public int CodigoDoLote { get; set; }
             public int TipoDeRegistro { get; set; }
-            public int NumeroDoRegistro { get; set; }
             public string Segmento { get; set; }
             public int TipoDeMovimento { get; set; }
             public int CodigoDaInstrucao { get; set; }
