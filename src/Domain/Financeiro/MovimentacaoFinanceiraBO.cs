@@ -22,26 +22,26 @@ namespace Domain.Financeiro
         private TransferenciaEntreContasBO transferencia;
         private ClienteFornecedorBO clienteFornecedor;
         private AdiantamentoAFornecedorBO adiantamentoAFornecedor;
-        private int hnd;
-        private int hne;
-        private DateTime hnf;
-        private DateTime hng;
-        private decimal hnh;
-        private string hni;
-        private string hnj;
-        private int? hnk;
-        private string hnl;
-        private string hnm;
-        private int hnn;
-        private int hno;
-        private string hnp;
-        private string hnq;
-        private string hnr;
-        private int? hns;
-        private int? hnt;
-        private int? hnu;
-        private List<PagamentoDeTituloBO> hnv;
-        private LancamentoContabilBO hnw;
+        private int idContaCorrente;
+        private int idEmpresa;
+        private DateTime data;
+        private DateTime dataVencimento;
+        private decimal valor;
+        private string descricao;
+        private string situacao;
+        private int? idConciliacaoDeSaldo;
+        private string origem;
+        private string natureza;
+        private int idOperacao;
+        private int idAnoAgricola;
+        private string nomeFavorecido;
+        private string numeroDoDocumento;
+        private string numeroDoDocumentoBancario;
+        private int? idContratoDeFinanciamento;
+        private int? codigoDoTipoDeDocumento;
+        private int? idContratoDeVendaDeGraos;
+        private List<PagamentoDeTituloBO> pagamentosDeTitulos;
+        private LancamentoContabilBO lancamentoContabil;
 
         public override int Id
         {
@@ -64,12 +64,12 @@ namespace Domain.Financeiro
 
         public int IdContaCorrente
         {
-            get => hnd;
+            get => idContaCorrente;
             set
             {
-                if (hnd == value)
+                if (idContaCorrente == value)
                     return;
-                hnd = value;
+                idContaCorrente = value;
                 contaCorrente = null;
                 OnPropertyChanged(nameof(ContaCorrente));
                 OnPropertyChanged(nameof(IdContaCorrente));
@@ -78,96 +78,96 @@ namespace Domain.Financeiro
 
         public int IdEmpresa
         {
-            get => hne;
+            get => idEmpresa;
             set
             {
-                if (hne == value)
+                if (idEmpresa == value)
                     return;
-                hne = value;
+                idEmpresa = value;
                 OnPropertyChanged(nameof(IdEmpresa));
             }
         }
 
         public DateTime Data
         {
-            get => hnf;
+            get => data;
             set
             {
-                if (DateTime.Equals(hnf, value))
+                if (DateTime.Equals(data, value))
                     return;
-                hnf = value;
+                data = value;
                 OnPropertyChanged(nameof(Data));
             }
         }
 
         public DateTime DataVencimento
         {
-            get => hng;
+            get => dataVencimento;
             set
             {
-                if (DateTime.Equals(hng, value))
+                if (DateTime.Equals(dataVencimento, value))
                     return;
-                hng = value;
+                dataVencimento = value;
                 OnPropertyChanged(nameof(DataVencimento));
             }
         }
 
         public decimal Valor
         {
-            get => hnh;
+            get => valor;
             set
             {
-                if (decimal.Equals(hnh, value))
+                if (decimal.Equals(valor, value))
                     return;
-                hnh = value;
+                valor = value;
                 OnPropertyChanged(nameof(Valor));
             }
         }
 
         public string Descricao
         {
-            get => hni;
+            get => descricao;
             set
             {
-                if (string.Equals(hni, value, StringComparison.Ordinal))
+                if (string.Equals(descricao, value, StringComparison.Ordinal))
                     return;
-                hni = value;
+                descricao = value;
                 OnPropertyChanged(nameof(Descricao));
             }
         }
 
         public string Situacao
         {
-            get => hnj;
+            get => situacao;
             set
             {
-                if (string.Equals(hnj, value, StringComparison.Ordinal))
+                if (string.Equals(situacao, value, StringComparison.Ordinal))
                     return;
-                hnj = value;
+                situacao = value;
                 OnPropertyChanged(nameof(Situacao));
             }
         }
 
         public int? IdConciliacaoDeSaldo
         {
-            get => hnk;
+            get => idConciliacaoDeSaldo;
             set
             {
-                if (Nullable.Equals(hnk, value))
+                if (Nullable.Equals(idConciliacaoDeSaldo, value))
                     return;
-                hnk = value;
+                idConciliacaoDeSaldo = value;
                 OnPropertyChanged(nameof(IdConciliacaoDeSaldo));
             }
         }
 
         public string Origem
         {
-            get => hnl;
+            get => origem;
             set
             {
-                if (string.Equals(hnl, value, StringComparison.Ordinal))
+                if (string.Equals(origem, value, StringComparison.Ordinal))
                     return;
-                hnl = value;
+                origem = value;
                 OnPropertyChanged(nameof(IsAdiantamentoAFornecedor));
                 OnPropertyChanged(nameof(Origem));
             }
@@ -175,12 +175,12 @@ namespace Domain.Financeiro
 
         public string Natureza
         {
-            get => hnm;
+            get => natureza;
             set
             {
-                if (string.Equals(hnm, value, StringComparison.Ordinal))
+                if (string.Equals(natureza, value, StringComparison.Ordinal))
                     return;
-                hnm = value;
+                natureza = value;
                 OnPropertyChanged(nameof(IsEntrada));
                 OnPropertyChanged(nameof(IsSaida));
                 OnPropertyChanged(nameof(Natureza));
@@ -189,12 +189,12 @@ namespace Domain.Financeiro
 
         public int IdOperacao
         {
-            get => hnn;
+            get => idOperacao;
             set
             {
-                if (hnn == value)
+                if (idOperacao == value)
                     return;
-                hnn = value;
+                idOperacao = value;
                 OnPropertyChanged(nameof(IsAdiantamentoDeCliente));
                 OnPropertyChanged(nameof(IsLiberacaoDeFinanciamento));
                 OnPropertyChanged(nameof(IdOperacao));
@@ -203,36 +203,36 @@ namespace Domain.Financeiro
 
         public int IdAnoAgricola
         {
-            get => hno;
+            get => idAnoAgricola;
             set
             {
-                if (hno == value)
+                if (idAnoAgricola == value)
                     return;
-                hno = value;
+                idAnoAgricola = value;
                 OnPropertyChanged(nameof(IdAnoAgricola));
             }
         }
 
         public string NomeFavorecido
         {
-            get => hnp;
+            get => nomeFavorecido;
             set
             {
-                if (string.Equals(hnp, value, StringComparison.Ordinal))
+                if (string.Equals(nomeFavorecido, value, StringComparison.Ordinal))
                     return;
-                hnp = value;
+                nomeFavorecido = value;
                 OnPropertyChanged(nameof(NomeFavorecido));
             }
         }
 
         public string NumeroDoDocumento
         {
-            get => hnq;
+            get => numeroDoDocumento;
             set
             {
-                if (string.Equals(hnq, value, StringComparison.Ordinal))
+                if (string.Equals(numeroDoDocumento, value, StringComparison.Ordinal))
                     return;
-                hnq = value;
+                numeroDoDocumento = value;
                 OnPropertyChanged(nameof(NumeroDoDocumento));
             }
         }
@@ -253,12 +253,12 @@ namespace Domain.Financeiro
 
         public string NumeroDoDocumentoBancario
         {
-            get => hnr;
+            get => numeroDoDocumentoBancario;
             set
             {
-                if (string.Equals(hnr, value, StringComparison.Ordinal))
+                if (string.Equals(numeroDoDocumentoBancario, value, StringComparison.Ordinal))
                     return;
-                hnr = value;
+                numeroDoDocumentoBancario = value;
                 OnPropertyChanged(nameof(NumeroDoDocumentoBancario));
             }
         }
@@ -279,36 +279,36 @@ namespace Domain.Financeiro
 
         public int? IdContratoDeFinanciamento
         {
-            get => hns;
+            get => idContratoDeFinanciamento;
             set
             {
-                if (Nullable.Equals(hns, value))
+                if (Nullable.Equals(idContratoDeFinanciamento, value))
                     return;
-                hns = value;
+                idContratoDeFinanciamento = value;
                 OnPropertyChanged(nameof(IdContratoDeFinanciamento));
             }
         }
 
         public int? CodigoDoTipoDeDocumento
         {
-            get => hnt;
+            get => codigoDoTipoDeDocumento;
             set
             {
-                if (Nullable.Equals(hnt, value))
+                if (Nullable.Equals(codigoDoTipoDeDocumento, value))
                     return;
-                hnt = value;
+                codigoDoTipoDeDocumento = value;
                 OnPropertyChanged(nameof(CodigoDoTipoDeDocumento));
             }
         }
 
         public int? IdContratoDeVendaDeGraos
         {
-            get => hnu;
+            get => idContratoDeVendaDeGraos;
             set
             {
-                if (Nullable.Equals(hnu, value))
+                if (Nullable.Equals(idContratoDeVendaDeGraos, value))
                     return;
-                hnu = value;
+                idContratoDeVendaDeGraos = value;
                 OnPropertyChanged(nameof(IdContratoDeVendaDeGraos));
             }
         }
@@ -347,24 +347,24 @@ namespace Domain.Financeiro
 
         public List<PagamentoDeTituloBO> PagamentosDeTitulos
         {
-            get => hnv;
+            get => pagamentosDeTitulos;
             set
             {
-                if (Equals(hnv, value)) 
+                if (Equals(pagamentosDeTitulos, value)) 
                     return;
-                hnv = value;
+                pagamentosDeTitulos = value;
                 OnPropertyChanged(nameof(PagamentosDeTitulos));
             }
         }
 
         public LancamentoContabilBO LancamentoContabil
         {
-            get => hnw;
+            get => lancamentoContabil;
             set
             {
-                if (Equals(hnw, value)) 
+                if (Equals(lancamentoContabil, value)) 
                     return;
-                hnw = value;
+                lancamentoContabil = value;
                 OnPropertyChanged(nameof(LancamentoContabil));
             }
         }
@@ -709,7 +709,7 @@ namespace Domain.Financeiro
                 var idImovelRuralPreDominanteEmContasAPagar = debitosDeContasAPagar
                     .OrderByDescending(d => d.Valor)
                     .FirstOrDefault(d => d.IdImovelRural.HasValue)?.IdImovelRural;
-                var valorDeDetancoEmPagamentos = pagamentos.Sum(p => p.ValorDosDescontos);
+                var valorDeDescontosEmPagamentos = pagamentos.Sum(p => p.ValorDosDescontos);
 
                 var lancamentoIRPF = new LancamentoIRPFBO(repositorio)
                 {
@@ -720,7 +720,7 @@ namespace Domain.Financeiro
                     NumeroDocumento = debitosDeContasAPagar.Any()
                         ? debitosDeContasAPagar.Select(d => d.NumeroDocumento).Distinct().ToSeparatedString().Truncate(50)
                         : null,
-                    Valor = lancamentoContabil.Valor.Value - valorDeDetancoEmPagamentos
+                    Valor = lancamentoContabil.Valor.Value - valorDeDescontosEmPagamentos
                 };
 
                 if (pagamentos.Any(p => !p.IdContratoDeFinanciamento.HasValue))
@@ -797,14 +797,14 @@ namespace Domain.Financeiro
                 if (valorVariacaoCambial < 0)
                 {
                     valorVariacaoCambial = Math.Abs(valorVariacaoCambial);
-                    var lancamentoVriacaoCambial =
+                    var partidaVariacaoCambial =
                         lancamentoContabil.Creditos.FirstOrDefault(d => d.ValorCredito == valorVariacaoCambial);
 
-                    if (lancamentoVriacaoCambial != null)
+                    if (partidaVariacaoCambial != null)
                     {
                         var contaVariacaoCambial =
                             repositorio
-                                .ContasContabeis.ConsultaConta(lancamentoVriacaoCambial.IdContaContabil);
+                                .ContasContabeis.ConsultaConta(partidaVariacaoCambial.IdContaContabil);
                         if (contaVariacaoCambial != null)
                         {
                             if (contaVariacaoCambial.IdContaIRPF != null)
@@ -814,10 +814,10 @@ namespace Domain.Financeiro
                                     HistoricoComplementar = contaVariacaoCambial.ContaIrpf.Nome.ToUpper(),
                                     IdClienteFornecedor = IdClienteFornecedor,
                                     IdContaIRPF = contaVariacaoCambial.IdContaIRPF.Value,
-                                    IdImovelRural = lancamentoVriacaoCambial.IdImovelRural,
+                                    IdImovelRural = partidaVariacaoCambial.IdImovelRural,
                                     IdLancamentoProvisao = lancamentoContabil.Id,
-                                    IdPartidaProvisao = lancamentoVriacaoCambial.Id,
-                                    ValorCredito = lancamentoVriacaoCambial.ValorCredito
+                                    IdPartidaProvisao = partidaVariacaoCambial.Id,
+                                    ValorCredito = partidaVariacaoCambial.ValorCredito
                                 };
 
                                 lancamentoIRPF.AdicionaPartida(partida);
@@ -826,17 +826,17 @@ namespace Domain.Financeiro
                     }
                 }
 
-                var partidaDebito = lancamentoContabil.Creditos.FirstOrDefault(c => c.ValorCredito.HasValue && c.ValorCredito.Value == Valor);
-                var partidaDebitoIRPF = new LancamentoIRPFBO.Partida
+                var partidaCredito = lancamentoContabil.Creditos.FirstOrDefault(c => c.ValorCredito.HasValue && c.ValorCredito.Value == Valor);
+                var partidaCreditoIRPF = new LancamentoIRPFBO.Partida
                 {
-                    IdContaIRPF = partidaDebito.ContaContabil.IdContaIRPF.Value,
-                    IdImovelRural = partidaDebito.IdImovelRural ?? idImovelRuralPreDominanteEmContasAPagar,
+                    IdContaIRPF = partidaCredito.ContaContabil.IdContaIRPF.Value,
+                    IdImovelRural = partidaCredito.IdImovelRural ?? idImovelRuralPreDominanteEmContasAPagar,
                     IdLancamentoProvisao = lancamentoContabil.Id,
-                    IdPartidaProvisao = partidaDebito.Id,
-                    ValorCredito = partidaDebito.ValorCredito
+                    IdPartidaProvisao = partidaCredito.Id,
+                    ValorCredito = partidaCredito.ValorCredito
                 };
 
-                lancamentoIRPF.AdicionaPartida(partidaDebitoIRPF);
+                lancamentoIRPF.AdicionaPartida(partidaCreditoIRPF);
                 lancamentoIRPF.AjustaCreditos(lancamentoIRPF.Valor);
                 lancamentoIRPF.AjustaDebitos(lancamentoIRPF.Valor);
                 lancamentoIRPF.RemovePartidasZeradas();
@@ -859,7 +859,7 @@ namespace Domain.Financeiro
 
                 repositorio.ContasAReceber.CarregaPool(idsContasAReceber);
 
-                var valorDeDetancoEmRecebimentos = recebimentos.Sum(c => c.ValorDosDescontos);
+                var valorDeDescontosEmRecebimentos = recebimentos.Sum(c => c.ValorDosDescontos);
                 var lancamentoIRPF = new LancamentoIRPFBO(repositorio)
                 {
                     DataReferencia = lancamentoContabil.DataReferencia.Value,
@@ -869,7 +869,7 @@ namespace Domain.Financeiro
                     NumeroDocumento = creditosDeContasAReceber.Any()
                         ? creditosDeContasAReceber.Select(c => c.NumeroDocumento).Distinct().ToSeparatedString().Truncate(50)
                         : null,
-                    Valor = lancamentoContabil.Valor.Value - valorDeDetancoEmRecebimentos
+                    Valor = lancamentoContabil.Valor.Value - valorDeDescontosEmRecebimentos
                 };
 
                 var valorBrutoDeDescontosComerciaisDeContasAReceber = new Dictionary<int, decimal>();
@@ -967,10 +967,9 @@ namespace Domain.Financeiro
 
                 foreach (var kvp in valorBrutoDeDescontosComerciaisDeContasAReceber)
                 {
-                    FaturaBO fatura;
                     if (faturas.ContainsKey(kvp.Key))
                     {
-                        fatura = faturas[kvp.Key];
+                        var fatura = faturas[kvp.Key];
 
                         if (fatura.LancamentoContabil != null)
                         {
@@ -1002,14 +1001,14 @@ namespace Domain.Financeiro
                 if (valorVariacaoCambial < 0)
                 {
                     valorVariacaoCambial = Math.Abs(valorVariacaoCambial);
-                    var lancamentoVriacaoCambial =
+                    var partidaVariacaoCambial =
                         lancamentoContabil.Debitos.FirstOrDefault(d => d.ValorDebito == valorVariacaoCambial);
 
-                    if (lancamentoVriacaoCambial != null)
+                    if (partidaVariacaoCambial != null)
                     {
                         var contaVariacaoCambial =
                             repositorio
-                                .ContasContabeis.ConsultaConta(lancamentoVriacaoCambial.IdContaContabil);
+                                .ContasContabeis.ConsultaConta(partidaVariacaoCambial.IdContaContabil);
                         if (contaVariacaoCambial != null)
                         {
                             if (contaVariacaoCambial.IdContaIRPF != null)
@@ -1019,10 +1018,10 @@ namespace Domain.Financeiro
                                     HistoricoComplementar = contaVariacaoCambial.ContaIrpf.Nome.ToUpper(),
                                     IdClienteFornecedor = recebimentos.First().ContaAReceber.IdCliente,
                                     IdContaIRPF = contaVariacaoCambial.IdContaIRPF.Value,
-                                    IdImovelRural = lancamentoVriacaoCambial.IdImovelRural,
+                                    IdImovelRural = partidaVariacaoCambial.IdImovelRural,
                                     IdLancamentoProvisao = lancamentoContabil.Id,
-                                    IdPartidaProvisao = lancamentoVriacaoCambial.Id,
-                                    ValorDebito = lancamentoVriacaoCambial.ValorDebito
+                                    IdPartidaProvisao = partidaVariacaoCambial.Id,
+                                    ValorDebito = partidaVariacaoCambial.ValorDebito
                                 };
 
                                 lancamentoIRPF.AdicionaPartida(partida);
@@ -1095,14 +1094,14 @@ namespace Domain.Financeiro
                     .Where(p => p.Origem == "Adiantamento")
                     .ToList();
 
-                var movimetacoesPagarTitulo = movimentacoesAPagarVencimentoIgual
+                var movimentacoesPagarTitulo = movimentacoesAPagarVencimentoIgual
                     .Where(p => p.Origem == "Contas a pagar")
                     .ToList();
 
-                var idPagamentosAdto = faturasPagasNoMesDoVencimento.Select(p => p.Id).ToList();
+                var idsFaturasPagas = faturasPagasNoMesDoVencimento.Select(p => p.Id).ToList();
 
                 var lancamentosDasMovimentacoes = repositorio.LancamentosContabeis
-                    .Lista("MovimentacaoFinanceira", idPagamentosAdto)
+                    .Lista("MovimentacaoFinanceira", idsFaturasPagas)
                     .ToDictionary(l => l.IdOrigem);
 
                 repositorio.Associa(lancamentosDasMovimentacoes.Values);
@@ -1121,7 +1120,7 @@ namespace Domain.Financeiro
 
                 repositorio.Associa(lancamentosDosAdts.Values);
 
-                var idsMovimentacoesTitulos = movimetacoesPagarTitulo.Select(p => p.Id).ToList();
+                var idsMovimentacoesTitulos = movimentacoesPagarTitulo.Select(p => p.Id).ToList();
                 var pagamentosDesteLote = repositorio.PagamentosDeTitulos
                     .ListaPagamentosDasMovimentacoes(idsMovimentacoesTitulos);
 
@@ -1134,16 +1133,16 @@ namespace Domain.Financeiro
                     .OrderByDescending(d => d.Valor)
                     .FirstOrDefault(d => d.IdImovelRural.HasValue)?.IdImovelRural;
 
-                var correcaoComplementar = faturasPagasNoMesDoVencimento
+                var numerosDocumentosDasFaturas = faturasPagasNoMesDoVencimento
                     .Select(p => p.NumeroDoDocumento)
                     .Distinct()
                     .ToList();
 
-                var debitos = debitosDeContasAPagar
+                var numerosDocumentosDosDebitos = debitosDeContasAPagar
                     .Select(d => d.NumeroDocumento);
 
-                var nomesDosContasApagarDosPagamentos = correcaoComplementar
-                    .Union(debitos);
+                var numerosDosDocumentos = numerosDocumentosDasFaturas
+                    .Union(numerosDocumentosDosDebitos);
 
                 var lancamentoIRPF = new LancamentoIRPFBO(repositorio)
                 {
@@ -1151,14 +1150,14 @@ namespace Domain.Financeiro
                     Historico = lancamentoContabil.Historico,
                     IdEmpresa = lancamentoContabil.IdEmpresa,
                     IdOrigem = lancamentoContabil.Id,
-                    NumeroDocumento = nomesDosContasApagarDosPagamentos.ToSeparatedString().Truncate(50),
+                    NumeroDocumento = numerosDosDocumentos.ToSeparatedString().Truncate(50),
                     Valor = lancamentoContabil.Valor.Value,
                     Repositorio = repositorio
                 };
 
                 var coeficienteDeRateio = Valor / (faturasPagasNoMesDoVencimento.Sum(p => p.Valor) +
                                                    adtos.Sum(a => a.Valor) +
-                                                   movimetacoesPagarTitulo.Sum(p => p.Valor));
+                                                   movimentacoesPagarTitulo.Sum(p => p.Valor));
 
                 foreach (var faturaPaga in faturasPagasNoMesDoVencimento)
                 {
@@ -1170,7 +1169,7 @@ namespace Domain.Financeiro
                         var partida = new LancamentoIRPFBO.Partida
                         {
                             HistoricoComplementar = debitoDoPagamento.ContaContabil.ContaIrpf?.Nome?.ToUpper(),
-                            IdClienteFornecedor = faturaPaga.idClienteFornecedor,
+                            IdClienteFornecedor = faturaPaga.IdClienteFornecedor,
                             IdContaIRPF = debitoDoPagamento.ContaContabil.IdContaIRPF.Value,
                             IdImovelRural = debitoDoPagamento.IdImovelRural,
                             IdLancamentoProvisao = lancamentoContabil.Id,
@@ -1252,17 +1251,17 @@ namespace Domain.Financeiro
                     lancamentoIRPF.AdicionaPartida(partida);
                 }
 
-                var partidaDebito =
+                var partidaCredito =
                     lancamentoContabil.Creditos.FirstOrDefault(c => c.ValorCredito.HasValue && c.ValorCredito.Value == Valor);
-                var partidaDebitoIRPF = new LancamentoIRPFBO.Partida
+                var partidaCreditoIRPF = new LancamentoIRPFBO.Partida
                 {
-                    IdContaIRPF = partidaDebito.ContaContabil.IdContaIRPF.Value,
-                    IdImovelRural = partidaDebito.IdImovelRural,
+                    IdContaIRPF = partidaCredito.ContaContabil.IdContaIRPF.Value,
+                    IdImovelRural = partidaCredito.IdImovelRural,
                     IdLancamentoProvisao = lancamentoContabil.Id,
-                    IdPartidaProvisao = partidaDebito.Id,
-                    ValorCredito = partidaDebito.ValorCredito
+                    IdPartidaProvisao = partidaCredito.Id,
+                    ValorCredito = partidaCredito.ValorCredito
                 };
-                lancamentoIRPF.AdicionaPartida(partidaDebitoIRPF);
+                lancamentoIRPF.AdicionaPartida(partidaCreditoIRPF);
                 lancamentoIRPF.AjustaCreditos(lancamentoIRPF.Valor);
                 lancamentoIRPF.AjustaDebitos(lancamentoIRPF.Valor);
                 lancamentoIRPF.RemovePartidasZeradas();
@@ -1271,27 +1270,20 @@ namespace Domain.Financeiro
                 return lancamentoIRPF;
             }
 
-            try
-            {
-                if (IdTransferencia.HasValue && Transferencia.IsPagamentoDeCartao)
-                    return contabilizaPagamentoDePagamentoDeCartaoDeCredito();
+            if (IdTransferencia.HasValue && Transferencia.IsPagamentoDeCartao)
+                return contabilizaPagamentoDePagamentoDeCartaoDeCredito();
 
-                if (string.IsNullOrEmpty(Origem))
-                    return contabilizaTransferenciaDestino();
+            if (string.IsNullOrEmpty(Origem))
+                return contabilizaTransferenciaDestino();
 
-                if (Origem == "Adiantamento")
-                    return contabilizaTransferenciaDestino();
-                if (Origem == "Contas a pagar")
-                    return contabilizaPagamentoDeTitulo();
-                if (Origem == "Contas a receber")
-                    return contabilizaRecebimentoDeTitulo();
+            if (Origem == "Adiantamento")
+                return contabilizaTransferenciaDestino();
+            if (Origem == "Contas a pagar")
+                return contabilizaPagamentoDeTitulo();
+            if (Origem == "Contas a receber")
+                return contabilizaRecebimentoDeTitulo();
 
-                return null;
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            return null;
         }
 
         public void TransferenciaEntreContasChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
