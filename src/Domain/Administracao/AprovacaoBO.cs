@@ -8,7 +8,7 @@ namespace Domain.Administracao
     public class AprovacaoBO : BasicBO
     {
         private int idUsuarioSolicitante;
-        private UsuarioBO usuarioSoliciante;
+        private UsuarioBO usuarioSolicitante;
         private int idEmpresa;
         private DateTime dataDaSolicitacao;
         private int codigoDaOperacao;
@@ -39,7 +39,7 @@ namespace Domain.Administracao
                 if (idUsuarioSolicitante != value)
                 {
                     idUsuarioSolicitante = value;
-                    usuarioSoliciante = null;
+                    usuarioSolicitante = null;
                     OnPropertyChanged(nameof(UsuarioSolicitante));
                     OnPropertyChanged(nameof(IdUsuarioSolicitante));
                 }
@@ -165,16 +165,16 @@ namespace Domain.Administracao
         { 
             get
             {
-                if (usuarioSoliciante == null)
+                if (usuarioSolicitante == null)
                 {
-                    usuarioSoliciante = repositorio.Usuarios.Consulta(idUsuarioSolicitante);
-                    if (usuarioSoliciante == null)
+                    usuarioSolicitante = repositorio.Usuarios.Consulta(idUsuarioSolicitante);
+                    if (usuarioSolicitante == null)
                         throw new Exception($"Usuário {idUsuarioSolicitante} não encontrado!");
 
-                    usuarioSoliciante.Repositorio = usuarioSoliciante.Repositorio ?? repositorio;
+                    usuarioSolicitante.Repositorio = usuarioSolicitante.Repositorio ?? repositorio;
                 }
                 
-                return usuarioSoliciante;
+                return usuarioSolicitante;
             }
         }
 

@@ -40,7 +40,7 @@ namespace Domain.Administracao {
             Eventos.Add(evento);
             evento.IdProcesso = this.Id;
             evento.Repositorio = this.repositorio;
-            this.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(evento.ProcessoChanged);
+            this.PropertyChanged += evento.ProcessoChanged;
 		}
 
         public void AdicionaEventos(IEnumerable<EventoBO> eventosAAdicionar) 
@@ -51,7 +51,7 @@ namespace Domain.Administracao {
 
         public void RemoveEvento(EventoBO evento) 
         {
-            this.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(evento.ProcessoChanged);
+            this.PropertyChanged -= evento.ProcessoChanged;
             Eventos.Remove(evento);
         }
 

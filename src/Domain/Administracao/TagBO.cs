@@ -33,13 +33,13 @@ namespace Domain.Administracao
             RemoveValores();
 
             //Atualiza os valores na lista
-            foreach (var val in tagDTO.Valores)
+            foreach (var valorDTO in tagDTO.Valores)
             {
                 ValorDeTag valor = new ValorDeTag()
                 {
-                    Valor = val.Valor,
-                    IdTag = val.IdTag,
-                    Id = val.Id
+                    Valor = valorDTO.Valor,
+                    IdTag = valorDTO.IdTag,
+                    Id = valorDTO.Id
                 };
                 AdicionaValor(valor);
             }
@@ -47,15 +47,15 @@ namespace Domain.Administracao
             //Remove associações
             RemoveAssociacoes();
 
-            foreach (var ass in tagDTO.Associacoes)
+            foreach (var associacaoDTO in tagDTO.Associacoes)
             {
                 Associacao associacao = new Associacao()
                 {
-                    Tela = ass.Tela,
-                    Rotulo = ass.Rotulo,
-                    Obrigatorio = ass.Obrigatorio,
-                    IdTag = ass.IdTag,
-                    Id = ass.Id
+                    Tela = associacaoDTO.Tela,
+                    Rotulo = associacaoDTO.Rotulo,
+                    Obrigatorio = associacaoDTO.Obrigatorio,
+                    IdTag = associacaoDTO.IdTag,
+                    Id = associacaoDTO.Id
                 };
                 AdicionaAssociacao(associacao);
             }

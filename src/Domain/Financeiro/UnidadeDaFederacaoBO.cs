@@ -4,12 +4,12 @@ namespace Domain.Financeiro
     {
         #region Propriedades privadas
         
-		string ___sigla;
-        string ___nome;
-        int? ___idCsrtNFeHomologacao;
-        int? ___idCsrtNFeProducao;
-        string ___csrtNFeHomologacao;
-        string ___csrtNFeProducao;
+		string sigla;
+        string nome;
+        int? idCsrtNFeHomologacao;
+        int? idCsrtNFeProducao;
+        string csrtNFeHomologacao;
+        string csrtNFeProducao;
 
         #endregion Membros
         
@@ -27,19 +27,17 @@ namespace Domain.Financeiro
         {
             get
             {
-                return ___sigla;
+                return sigla;
             }
 			set
             {
-				if (string.Equals(___sigla, value, System.StringComparison.Ordinal))
+				if (string.Equals(sigla, value, System.StringComparison.Ordinal))
 				{
                     return;
 				}
 
-				UnidadeDaFederacaoBO bo = this;
-
-                ___sigla = value;
-                bo.OnPropertyChanged(nameof(Sigla));
+                sigla = value;
+                OnPropertyChanged(nameof(Sigla));
             }
         }
 
@@ -47,19 +45,17 @@ namespace Domain.Financeiro
         {
             get
             {
-                return ___nome;
+                return nome;
             }
 			set
             {
-				if (string.Equals(___nome, value, System.StringComparison.Ordinal))
+				if (string.Equals(nome, value, System.StringComparison.Ordinal))
 				{
                     return;
 				}
 
-				UnidadeDaFederacaoBO bo = this;
-
-                ___nome = value;
-                bo.OnPropertyChanged(nameof(Nome));
+                nome = value;
+                OnPropertyChanged(nameof(Nome));
             }
         }
 
@@ -67,19 +63,17 @@ namespace Domain.Financeiro
         {
             get
             {
-                return ___idCsrtNFeHomologacao;
+                return idCsrtNFeHomologacao;
             }
 			set
             {
-				if (System.Nullable.Equals(___idCsrtNFeHomologacao, value))
+				if (System.Nullable.Equals(idCsrtNFeHomologacao, value))
 				{
                     return;
 				}
 
-				UnidadeDaFederacaoBO bo = this;
-
-                ___idCsrtNFeHomologacao = value;
-                bo.OnPropertyChanged(nameof(IdCsrtNFeHomologacao));
+                idCsrtNFeHomologacao = value;
+                OnPropertyChanged(nameof(IdCsrtNFeHomologacao));
             }
         }
 
@@ -87,19 +81,17 @@ namespace Domain.Financeiro
         {
             get
             {
-                return ___idCsrtNFeProducao;
+                return idCsrtNFeProducao;
             }
 			set
             {
-				if (System.Nullable.Equals(___idCsrtNFeProducao, value))
+				if (System.Nullable.Equals(idCsrtNFeProducao, value))
 				{
                     return;
 				}
 
-				UnidadeDaFederacaoBO bo = this;
-
-                ___idCsrtNFeProducao = value;
-                bo.OnPropertyChanged(nameof(IdCsrtNFeProducao));
+                idCsrtNFeProducao = value;
+                OnPropertyChanged(nameof(IdCsrtNFeProducao));
             }
         }
 
@@ -107,19 +99,17 @@ namespace Domain.Financeiro
         {
             get
             {
-                return ___csrtNFeHomologacao;
+                return csrtNFeHomologacao;
             }
 			set
             {
-				if (string.Equals(___csrtNFeHomologacao, value, System.StringComparison.Ordinal))
+				if (string.Equals(csrtNFeHomologacao, value, System.StringComparison.Ordinal))
 				{
                     return;
 				}
 
-				UnidadeDaFederacaoBO bo = this;
-
-                ___csrtNFeHomologacao = value;
-                bo.OnPropertyChanged(nameof(CsrtNFeHomologacao));
+                csrtNFeHomologacao = value;
+                OnPropertyChanged(nameof(CsrtNFeHomologacao));
             }
         }
 
@@ -127,19 +117,17 @@ namespace Domain.Financeiro
         {
             get
             {
-                return ___csrtNFeProducao;
+                return csrtNFeProducao;
             }
 			set
             {
-				if (string.Equals(___csrtNFeProducao, value, System.StringComparison.Ordinal))
+				if (string.Equals(csrtNFeProducao, value, System.StringComparison.Ordinal))
 				{
                     return;
 				}
 
-				UnidadeDaFederacaoBO bo = this;
-
-                ___csrtNFeProducao = value;
-                bo.OnPropertyChanged(nameof(CsrtNFeProducao));
+                csrtNFeProducao = value;
+                OnPropertyChanged(nameof(CsrtNFeProducao));
             }
         }
 

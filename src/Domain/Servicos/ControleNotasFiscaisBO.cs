@@ -61,16 +61,16 @@ namespace Domain.Servicos
             }
         }
 
-        private Int32 numeroDoUltimoDeRPS;
+        private Int32 numeroDoUltimoRPS;
         public Int32 NumeroDoUltimoRPS
         {
-            get { return this.numeroDoUltimoDeRPS; }
+            get { return this.numeroDoUltimoRPS; }
             set
             {
-                if (this.numeroDoUltimoDeRPS == value)
+                if (this.numeroDoUltimoRPS == value)
                     return;
 
-                this.numeroDoUltimoDeRPS = value;
+                this.numeroDoUltimoRPS = value;
                 this.OnPropertyChanged(nameof(NumeroDoUltimoRPS));
             }
         }
