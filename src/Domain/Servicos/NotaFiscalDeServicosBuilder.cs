@@ -312,22 +312,22 @@ namespace Domain.Servicos
             var idsFaturaveis = faturaveis.Select(f => f.Id).ToList();
             nota.Reembolsos = empresa.PlataformaNFSe == PlataformaNFSeVO.Gif ? criaReembolsos(idsFaturaveis) : new List<NotaFiscalDeServicosDTO.Reembolso>();
 
-            foreach (var faturavel2 in faturaveis)
+            foreach (var faturavelDoItem in faturaveis)
             {
                 var item = new NotaFiscalDeServicosDTO.Item()
                 {
-                    IdServico = faturavel2.IdServico == 0 ? null : new int?(faturavel2.IdServico),
-                    Valor = faturavel2.ValorTotalAjustado,
-                    Quantidade = faturavel2.Quantidade,
-                    UnidadeDeMedida = faturavel2.UnidadeDeMedida,
-                    ValorUnitario = faturavel2.ValorUnitario,
-                    IdFaturavel = faturavel2.Id,
-                    IdContrato = faturavel2.IdContrato == 0 ? null : faturavel2.IdContrato,
-                    Descricao = faturavel2.Descricao
+                    IdServico = faturavelDoItem.IdServico == 0 ? null : faturavelDoItem.IdServico,
+                    Valor = faturavelDoItem.ValorTotalAjustado,
+                    Quantidade = faturavelDoItem.Quantidade,
+                    UnidadeDeMedida = faturavelDoItem.UnidadeDeMedida,
+                    ValorUnitario = faturavelDoItem.ValorUnitario,
+                    IdFaturavel = faturavelDoItem.Id,
+                    IdContrato = faturavelDoItem.IdContrato == 0 ? null : faturavelDoItem.IdContrato,
+                    Descricao = faturavelDoItem.Descricao
                 };
                 nota.Itens.Add(item);
 
-                var receita = criaReceita(faturavel2);
+                var receita = criaReceita(faturavelDoItem);
                 var receitaConsolidada = nota.Receitas.FirstOrDefault(r =>
                     r.IdContaContabil == receita.IdContaContabil
                     && r.IdUnidadeDeNegocio == receita.IdUnidadeDeNegocio
@@ -386,7 +386,7 @@ namespace Domain.Servicos
             {
                 IdContaContabil = contaContabil.Id,
                 NomeDaContaContabil = $"{contaContabil.CodigoReduzido} - {contaContabil.Nome}",
-                IdUnidadeDeNegocio = unidadeDeNegocio == null ? null : new int?(unidadeDeNegocio.Id),
+                IdUnidadeDeNegocio = unidadeDeNegocio == null ? null : unidadeDeNegocio.Id,
                 NomeDaUnidadeDeNegocio = unidadeDeNegocio == null ? null : $"{unidadeDeNegocio.Id} - {unidadeDeNegocio.Nome}",
                 IdContrato = faturavel.IdContrato == 0 ? null : faturavel.IdContrato,
                 NumeroDoContrato = faturavel.IdContrato == 0 ? null : faturavel.Contrato?.NumeroContrato,
@@ -427,7 +427,7 @@ namespace Domain.Servicos
 
             foreach (var imposto in impostos)
             {
-                if (imposto.Ativo == false) continue;
+                if (!imposto.Ativo) continue;
                 if (imposto.Aliquota == decimal.Zero && imposto.Retencao == decimal.Zero) continue;
                 if (imposto.Nome == "ISS" && !issRetidoPorPadrao) continue;
 
