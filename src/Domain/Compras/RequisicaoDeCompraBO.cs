@@ -333,7 +333,7 @@ namespace Domain.Compras
                 item.Quantidade = itemDTO.Quantidade;
                 item.Referencia = itemDTO.Referencia;
                 item.ReferenciaAlternativa = itemDTO.ReferenciaAlternativa;
-                this.AdicionaItem(item);
+                AdicionaItem(item);
             }
         }
 
@@ -354,7 +354,7 @@ namespace Domain.Compras
             if (SituacaoDaRequisicao != "Aguardando pré-aprovação")
             {
                 throw new Exception(string.Format(
-                    "Operação não permitida para requisições que se encontram na situação '{0}'" + "!",
+                    "Operação não permitida para requisições que se encontram na situação '{0}'!",
                     SituacaoDaRequisicao));
             }
             SituacaoDaRequisicao = "Aguardando aprovação";
@@ -692,8 +692,8 @@ namespace Domain.Compras
                 {
                     return;
                 }
-                var emailSolicitante = repositorio.Usuarios.Consulta(transacao.NomeDoUsuario);
-                if (emailSolicitante == null || string.IsNullOrWhiteSpace(emailSolicitante.Email))
+                var solicitante = repositorio.Usuarios.Consulta(transacao.NomeDoUsuario);
+                if (solicitante == null || string.IsNullOrWhiteSpace(solicitante.Email))
                 {
                     return;
                 }
@@ -713,7 +713,7 @@ namespace Domain.Compras
                     Token = modelo.Conta.Token,
                     IsSslHabilitado = modelo.Conta.IsSslHabilitado,
                     Remetente = modelo.Conta.Usuario,
-                    Destinatarios = new List<string> { emailSolicitante.Email },
+                    Destinatarios = new List<string> { solicitante.Email },
                     EmailsParaResposta = modelo.Conta.EmailParaResposta,
                     Assunto = string.Format("Requisição de compra {0} pré-aprovada", Id),
                     Texto = "<body style='font-family: Calibri,Tahoma, Arial; font-size: 11pt'><br/><br/>"
@@ -744,8 +744,8 @@ namespace Domain.Compras
                 {
                     return;
                 }
-                var emailSolicitante = repositorio.Usuarios.Consulta(transacao.NomeDoUsuario);
-                if (emailSolicitante == null || string.IsNullOrWhiteSpace(emailSolicitante.Email))
+                var solicitante = repositorio.Usuarios.Consulta(transacao.NomeDoUsuario);
+                if (solicitante == null || string.IsNullOrWhiteSpace(solicitante.Email))
                 {
                     return;
                 }
@@ -765,7 +765,7 @@ namespace Domain.Compras
                     Token = modelo.Conta.Token,
                     IsSslHabilitado = modelo.Conta.IsSslHabilitado,
                     Remetente = modelo.Conta.Usuario,
-                    Destinatarios = new List<string> { emailSolicitante.Email },
+                    Destinatarios = new List<string> { solicitante.Email },
                     EmailsParaResposta = modelo.Conta.EmailParaResposta,
                     Assunto = string.Format("Requisição de compra {0} aprovada", Id),
                     Texto = "<body style='font-family: Calibri,Tahoma, Arial; font-size: 11pt'><br/><br/>"
@@ -796,8 +796,8 @@ namespace Domain.Compras
                 {
                     return;
                 }
-                var emailSolicitante = repositorio.Usuarios.Consulta(transacao.NomeDoUsuario);
-                if (emailSolicitante == null || string.IsNullOrWhiteSpace(emailSolicitante.Email))
+                var solicitante = repositorio.Usuarios.Consulta(transacao.NomeDoUsuario);
+                if (solicitante == null || string.IsNullOrWhiteSpace(solicitante.Email))
                 {
                     return;
                 }
@@ -817,7 +817,7 @@ namespace Domain.Compras
                     Token = modelo.Conta.Token,
                     IsSslHabilitado = modelo.Conta.IsSslHabilitado,
                     Remetente = modelo.Conta.Usuario,
-                    Destinatarios = new List<string> { emailSolicitante.Email },
+                    Destinatarios = new List<string> { solicitante.Email },
                     EmailsParaResposta = modelo.Conta.EmailParaResposta,
                     Assunto = string.Format("Requisição de compra {0} reprovada", Id),
                     Texto = "<body style='font-family: Calibri,Tahoma, Arial; font-size: 11pt'><br/><br/>"
@@ -849,8 +849,8 @@ namespace Domain.Compras
                 {
                     return;
                 }
-                var emailSolicitante = repositorio.Usuarios.Consulta(transacao.NomeDoUsuario);
-                if (emailSolicitante == null || string.IsNullOrWhiteSpace(emailSolicitante.Email))
+                var solicitante = repositorio.Usuarios.Consulta(transacao.NomeDoUsuario);
+                if (solicitante == null || string.IsNullOrWhiteSpace(solicitante.Email))
                 {
                     return;
                 }
@@ -871,7 +871,7 @@ namespace Domain.Compras
                     Token = modelo.Conta.Token,
                     IsSslHabilitado = modelo.Conta.IsSslHabilitado,
                     Remetente = modelo.Conta.Usuario,
-                    Destinatarios = new List<string> { emailSolicitante.Email },
+                    Destinatarios = new List<string> { solicitante.Email },
                     EmailsParaResposta = modelo.Conta.EmailParaResposta,
                     Assunto = string.Format("Requisição de compra {0} retornada para providências", Id),
                     Texto = "<body style='font-family: Calibri,Tahoma, Arial; font-size: 11pt'><br/><br/>"
