@@ -17,16 +17,16 @@ namespace Domain.Financeiro
         private ClienteFornecedorBO _fornecedor;
         private System.Collections.Generic.List<int> _numerosDosDocumentosDeOrigem;
         private int _idContaAPagar;
-        private System.DateTime _dataPagamento;
-        private System.DateTime _dataVencimento;
-        private System.Nullable<int> _idContaCorrente;
+        private DateTime _dataPagamento;
+        private DateTime _dataVencimento;
+        private int? _idContaCorrente;
         private string _formaPagamento;
         private string _numeroDocumento;
         private string _numeroCheque;
         private string _numeroComprovante;
         private string _numeroParcela;
-        private System.Nullable<int> _idMovimentacaoFinanceira;
-        private System.Nullable<int> _idAdiantamento;
+        private int? _idMovimentacaoFinanceira;
+        private int? _idAdiantamento;
         private int _idFornecedor;
         private decimal _valorPrincipalEmMoedaEstrangeira;
         private decimal _valorDosJurosEmMoedaEstrangeira;
@@ -39,8 +39,8 @@ namespace Domain.Financeiro
         private decimal _valorDosDescontos;
         private decimal _valorPago;
         private decimal _valorBaixaProvisaoJuros;
-        private System.Nullable<int> _idNotificacao;
-        private System.Nullable<int> _idContratoDeFinanciamento;
+        private int? _idNotificacao;
+        private int? _idContratoDeFinanciamento;
         #endregion
 
         #region Propriedades publicas

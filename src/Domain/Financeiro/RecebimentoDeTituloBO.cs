@@ -4,7 +4,6 @@ using Domain.IRPF;
 using Infra.TypeExtension;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 
 namespace Domain.Financeiro
@@ -269,112 +268,105 @@ namespace Domain.Financeiro
         #region Métodos
         public LancamentoIRPFBO ContabilizaBaixaDeContaAReceberPorAdiantamento(LancamentoContabilBO lancamentoContabil)
         {
-            try
+            var lancamentoIRPF = new LancamentoIRPFBO(repositorio)
             {
-                var lancamentoIRPF = new LancamentoIRPFBO(repositorio)
+                DataReferencia = lancamentoContabil.DataReferencia.Value,
+                Historico = lancamentoContabil.Historico.Truncate(150),
+                IdEmpresa = lancamentoContabil.IdEmpresa,
+                IdOrigem = lancamentoContabil.Id,
+                NumeroDocumento = lancamentoContabil.NumeroDocumento,
+                Valor = lancamentoContabil.Valor.Value - ValorDosDescontos
+            };
+
+            lancamentoContabil.PropertyChanged += lancamentoIRPF.OrigemChanged;
+
+            List<CreditoDeContaAReceberDTO> creditosDeContaAReceber = repositorio.CreditosDeContasAReceber.ListaCreditosDeContaAReceber(IdContaAReceber);
+
+            //Pega a descrição das retenções para replicar para IRPF
+            List<RetencaoEmRecebimentoDeTituloDTO> retencoesEmRecebimentoDeTitulosDTO = repositorio.Faturas.ListaRetencoesDeContaAReceber(IdContaAReceber);
+
+            LancamentoContabilBO.Partida debitoContaIndenizacao = lancamentoContabil.Debitos.First();
+
+            ContaContabilBO contaContabil = repositorio.ContasContabeis.ConsultaConta(debitoContaIndenizacao.IdContaContabil);
+
+            LancamentoIRPFBO.Partida partidaDebitoIndenizacao = new LancamentoIRPFBO.Partida()
+            {
+                Historico = debitoContaIndenizacao.Historico,
+                IdContaIRPF = contaContabil.IdContaIRPF.Value,
+                IdImovelRural = debitoContaIndenizacao.IdImovelRural,
+                IdLancamentoProvisao = debitoContaIndenizacao.IdLancamento,
+                IdPartidaProvisao = debitoContaIndenizacao.Id,
+                ValorDebito = debitoContaIndenizacao.ValorDebito
+            };
+
+            debitoContaIndenizacao.PropertyChanged += partidaDebitoIndenizacao.OrigemChanged;
+            lancamentoIRPF.AdicionaPartida(partidaDebitoIndenizacao);
+
+            foreach (var retencao in retencoesEmRecebimentoDeTitulosDTO)
+            {
+                contaContabil = repositorio.ContasContabeis.ConsultaConta(retencao.IdContaContabil);
+
+                LancamentoIRPFBO.Partida partidaDebitoRetencao = new LancamentoIRPFBO.Partida()
                 {
-                    DataReferencia = lancamentoContabil.DataReferencia.Value,
-                    Historico = lancamentoContabil.Historico.Truncate(150),
-                    IdEmpresa = lancamentoContabil.IdEmpresa,
-                    IdOrigem = lancamentoContabil.Id,
-                    NumeroDocumento = lancamentoContabil.NumeroDocumento,
-                    Valor = lancamentoContabil.Valor.Value - ValorDosDescontos
-                };
-
-                lancamentoContabil.PropertyChanged += new PropertyChangedEventHandler(lancamentoIRPF.OrigemChanged);
-
-                List<CreditoDeContaAReceberDTO> creditosDeContaAReceber = repositorio.CreditosDeContasAReceber.ListaCreditosDeContaAReceber(IdContaAReceber);
-
-                //Pega a descrição das retenções para replicar para IRPF
-                List<RetencaoEmRecebimentoDeTituloDTO> retencoesEmRecebimentoDeTitulosDTO = repositorio.Faturas.ListaRetencoesDeContaAReceber(IdContaAReceber);
-
-                LancamentoContabilBO.Partida debitoContaIndenizacao = lancamentoContabil.Debitos.First();
-
-                ContaContabilBO contaContabil = repositorio.ContasContabeis.ConsultaConta(debitoContaIndenizacao.IdContaContabil);
-
-                LancamentoIRPFBO.Partida partidaDebitoIndenizacao = new LancamentoIRPFBO.Partida()
-                {
-                    Historico = debitoContaIndenizacao.Historico,
+                    HistoricoComplementar = "RETENÇÃO " + retencao.NomeDoDesconto.ToUpper(),
+                    IdClienteFornecedor = this.ContaAReceber.IdCliente,
                     IdContaIRPF = contaContabil.IdContaIRPF.Value,
-                    IdImovelRural = debitoContaIndenizacao.IdImovelRural,
-                    IdLancamentoProvisao = debitoContaIndenizacao.IdLancamento,
-                    IdPartidaProvisao = debitoContaIndenizacao.Id,
-                    ValorDebito = debitoContaIndenizacao.ValorDebito
+                    IdImovelRural = creditosDeContaAReceber.FirstOrDefault()?.IdImovelRural,
+                    IdLancamentoProvisao = 0,
+                    IdPartidaProvisao = 0,
+                    ValorDebito = decimal.Round(((this.ValorPrincipal / this.ContaAReceber.ValorPrincipal) * (this.ContaAReceber.ValorPrincipal / this.ContaAReceber.Fatura.ValorTotalLiquido)) * retencao.ValorDaRetencao, 2)
+                };
+                lancamentoIRPF.AdicionaPartida(partidaDebitoRetencao);
+                lancamentoIRPF.Valor += partidaDebitoRetencao.ValorDebito.Value;
+            }
+
+            decimal somatorioCreditosDaContaAReceber = creditosDeContaAReceber.Sum(p => p.Valor);
+
+            foreach (var credito in creditosDeContaAReceber)
+            {
+                contaContabil = repositorio.ContasContabeis.ConsultaConta(credito.IdContaContabil);
+
+                decimal percentualDoCredito = credito.Valor / somatorioCreditosDaContaAReceber;
+
+                LancamentoIRPFBO.Partida partidaCredito = new LancamentoIRPFBO.Partida()
+                {
+                    Historico = credito.Historico,
+                    IdClienteFornecedor = this.ContaAReceber.IdCliente,
+                    IdContaIRPF = contaContabil.IdContaIRPF.Value,
+                    IdImovelRural = credito.IdImovelRural,
+                    IdLancamentoProvisao = credito.IdLancamento,
+                    IdPartidaProvisao = credito.IdPartida,
+                    ValorCredito = decimal.Round((this.ValorPrincipal - this.ValorDosDescontos) * percentualDoCredito * this.CoeficienteDeRetencao, 2)
+                };
+                lancamentoIRPF.AdicionaPartida(partidaCredito);
+            }
+
+            foreach (LancamentoContabilBO.Partida partidaContabil in lancamentoContabil.Partidas.Where(partida => partida.ValorCredito.HasValue && partida.ValorCredito.Value != this.ValorRecebido && partida.IdClienteFornecedor.GetValueOrDefault() == 0).ToList())
+            {
+                contaContabil = repositorio.ContasContabeis.ConsultaConta(partidaContabil.IdContaContabil);
+
+                LancamentoIRPFBO.Partida partidaCredito = new LancamentoIRPFBO.Partida()
+                {
+                    HistoricoComplementar = contaContabil?.ContaIrpf?.Nome?.ToUpper(),
+                    IdClienteFornecedor = this.ContaAReceber.IdCliente,
+                    IdContaIRPF = contaContabil?.IdContaIRPF ?? 0,
+                    IdImovelRural = creditosDeContaAReceber.FirstOrDefault()?.IdImovelRural,
+                    IdLancamentoProvisao = partidaContabil.IdLancamento,
+                    IdPartidaProvisao = partidaContabil.Id,
+                    ValorDebito = partidaContabil.ValorDebito,
+                    ValorCredito = partidaContabil.ValorCredito
                 };
 
-                debitoContaIndenizacao.PropertyChanged += new PropertyChangedEventHandler(partidaDebitoIndenizacao.OrigemChanged);
-                lancamentoIRPF.AdicionaPartida(partidaDebitoIndenizacao);
-
-                foreach (var item in retencoesEmRecebimentoDeTitulosDTO)
-                {
-                    contaContabil = repositorio.ContasContabeis.ConsultaConta(item.IdContaContabil);
-
-                    LancamentoIRPFBO.Partida partidaDebitoRetencao = new LancamentoIRPFBO.Partida()
-                    {
-                        HistoricoComplementar = "RETENÇÃO " + item.NomeDoDesconto.ToUpper(),
-                        IdClienteFornecedor = this.ContaAReceber.IdCliente,
-                        IdContaIRPF = contaContabil.IdContaIRPF.Value,
-                        IdImovelRural = creditosDeContaAReceber.FirstOrDefault()?.IdImovelRural,
-                        IdLancamentoProvisao = 0,
-                        IdPartidaProvisao = 0,
-                        ValorDebito = decimal.Round(((this.ValorPrincipal / this.ContaAReceber.ValorPrincipal) * (this.ContaAReceber.ValorPrincipal / this.ContaAReceber.Fatura.ValorTotalLiquido)) * item.ValorDaRetencao, 2)
-                    };
-                    lancamentoIRPF.AdicionaPartida(partidaDebitoRetencao);
-                    lancamentoIRPF.Valor += partidaDebitoRetencao.ValorDebito.Value;
-                }
-
-                decimal somatorioCreditosDaContaAReceber = creditosDeContaAReceber.Sum(p => p.Valor);
-
-                foreach (var item in creditosDeContaAReceber)
-                {
-                    contaContabil = repositorio.ContasContabeis.ConsultaConta(item.IdContaContabil);
-
-                    decimal percentualDoCredito = item.Valor / somatorioCreditosDaContaAReceber;
-
-                    LancamentoIRPFBO.Partida partidaCredito = new LancamentoIRPFBO.Partida()
-                    {
-                        Historico = item.Historico,
-                        IdClienteFornecedor = this.ContaAReceber.IdCliente,
-                        IdContaIRPF = contaContabil.IdContaIRPF.Value,
-                        IdImovelRural = item.IdImovelRural,
-                        IdLancamentoProvisao = item.IdLancamento,
-                        IdPartidaProvisao = item.IdPartida,
-                        ValorCredito = decimal.Round((this.ValorPrincipal - this.ValorDosDescontos) * percentualDoCredito * this.CoeficienteDeRetencao, 2)
-                    };
-                    lancamentoIRPF.AdicionaPartida(partidaCredito);
-                }
-
-                foreach (LancamentoContabilBO.Partida partidaC in lancamentoContabil.Partidas.Where(partida => partida.ValorCredito.HasValue && partida.ValorCredito.Value != this.ValorRecebido && partida.IdClienteFornecedor.GetValueOrDefault() == 0).ToList())
-                {
-                    contaContabil = repositorio.ContasContabeis.ConsultaConta(partidaC.IdContaContabil);
-
-                    LancamentoIRPFBO.Partida partidaCredito = new LancamentoIRPFBO.Partida()
-                    {
-                        HistoricoComplementar = contaContabil?.ContaIrpf?.Nome?.ToUpper(),
-                        IdClienteFornecedor = this.ContaAReceber.IdCliente,
-                        IdContaIRPF = contaContabil?.IdContaIRPF ?? 0,
-                        IdImovelRural = creditosDeContaAReceber.FirstOrDefault()?.IdImovelRural,
-                        IdLancamentoProvisao = partidaC.IdLancamento,
-                        IdPartidaProvisao = partidaC.Id,
-                        ValorDebito = partidaC.ValorDebito,
-                        ValorCredito = partidaC.ValorCredito
-                    };
-
-                    partidaC.PropertyChanged += new PropertyChangedEventHandler(partidaCredito.OrigemChanged);
-                    lancamentoIRPF.AdicionaPartida(partidaCredito);
-                }
-
-                lancamentoIRPF.AjustaCreditos(lancamentoIRPF.Valor);
-                lancamentoIRPF.AjustaDebitos(lancamentoIRPF.Valor);
-                lancamentoIRPF.RemovePartidasZeradas();
-                lancamentoIRPF.ConsolidaPartidas();
-
-                return lancamentoIRPF;
+                partidaContabil.PropertyChanged += partidaCredito.OrigemChanged;
+                lancamentoIRPF.AdicionaPartida(partidaCredito);
             }
-            catch
-            {
-                throw;
-            }
+
+            lancamentoIRPF.AjustaCreditos(lancamentoIRPF.Valor);
+            lancamentoIRPF.AjustaDebitos(lancamentoIRPF.Valor);
+            lancamentoIRPF.RemovePartidasZeradas();
+            lancamentoIRPF.ConsolidaPartidas();
+
+            return lancamentoIRPF;
         }
         #endregion
     }
