@@ -210,7 +210,7 @@ namespace Domain.Administracao
             IdEmpresa = aprovacaoDTO.Empresa.Id;
             IdOrigem = aprovacaoDTO.IdOrigem;
             IdUsuarioAvaliador = aprovacaoDTO.UsuarioAvaliador?.Id;
-            idUsuarioSolicitante = aprovacaoDTO.UsuarioSolicitante.Id;
+            IdUsuarioSolicitante = aprovacaoDTO.UsuarioSolicitante.Id;
             Justificativa = aprovacaoDTO.Justificativa;
         }
     }
