@@ -80,7 +80,7 @@ namespace Domain.IRPF
                 var saldo = this.criaSaldo(c, saldosDic.ContainsKey(c.Id) ? saldosDic[c.Id] : null);
                 saldo.Saldos = this.carregaSaldosSubordinados(c, saldosDic);
 
-                if (saldo.Saldos == null && (saldo.ValorDebito ?? 0) == 0 && (saldo.ValorCredito ?? 0) == 0)
+                if ((saldo.Saldos == null || !saldo.Saldos.Any()) && (saldo.ValorDebito ?? 0) == 0 && (saldo.ValorCredito ?? 0) == 0)
                 {
                     if (!saldo.ContaAtiva)
                     {
