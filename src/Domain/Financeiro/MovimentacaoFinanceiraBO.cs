@@ -743,8 +743,8 @@ namespace Domain.Financeiro
                                 IdImovelRural = debito.IdImovelRural,
                                 IdLancamentoProvisao = debito.IdLancamento,
                                 IdPartidaProvisao = debito.IdPartida,
-                                ValorDebito = decimal.Round(debito.Valor / valorTotal * pagamento.ValorPrincipal, 2) -
-                                              pagamento.ValorDosDescontos
+                                ValorDebito = decimal.Round(debito.Valor / valorTotal *
+                                              (pagamento.ValorPrincipal - pagamento.ValorDosDescontos), 2)
                             };
 
                             lancamentoIRPF.AdicionaPartida(partida);

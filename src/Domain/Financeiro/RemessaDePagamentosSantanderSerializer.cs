@@ -462,9 +462,9 @@ namespace Domain.Financeiro
             this.builder.AppendLine(linha);
         }
 
-        private int decimalParaInteiro(decimal valor)
+        private long decimalParaInteiro(decimal valor)
         {
-            return Decimal.ToInt32(Decimal.Round(valor * 100, 0));
+            return Decimal.ToInt64(Decimal.Round(valor * 100, 0));
         }
     }
 }
