@@ -24,9 +24,9 @@ namespace Domain.Packing
                     return;
 
                 this.idPackingHouse = value;
+                this.packingHouse = null;
                 this.OnPropertyChanged(nameof(PackingHouse));
                 this.OnPropertyChanged(nameof(IdPackingHouse));
-                this.packingHouse = null;
             }
         }
 
@@ -42,9 +42,9 @@ namespace Domain.Packing
                     return;
 
                 this.idLavouraDeOrigem = value;
+                this.lavouraDeOrigem = null;
                 this.OnPropertyChanged(nameof(LavouraDeOrigem));
                 this.OnPropertyChanged(nameof(IdLavouraDeOrigem));
-                this.lavouraDeOrigem = null;
             }
         }
 
@@ -351,7 +351,7 @@ namespace Domain.Packing
                     Repositorio = repositorio,
                 };
 
-                if (movimento.Quantidade == saldo.Quantidade)
+                if (movimento.Quantidade == saldo.Quantidade && movimento.Quantidade != 0)
                 {
                     movimento.Valor = saldo.Valor;
                     movimento.CustoMedio = Math.Round(movimento.Valor / movimento.Quantidade, 4);
