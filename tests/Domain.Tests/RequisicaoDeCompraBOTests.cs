@@ -266,9 +266,9 @@ namespace Domain.Tests
         }
 
         [Fact]
-        public void ReportaReprovacao_SemSolicitacaoDeAprovacaoNoLog_NaoEnviaNada()
+        public void ReportaReprovacao_SemSolicitacaoNoLog_NaoEnviaNada()
         {
-            transacoesDoLog((1, "SOLICITAÇÃO DE PRÉ-APROVAÇÃO", "carla"));
+            transacoesDoLog((1, "INCLUSÃO", "carla"));
             var servidor = new ServidorSmtpDeTeste();
             conta.Porta = servidor.Porta;
 

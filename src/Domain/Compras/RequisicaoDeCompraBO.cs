@@ -315,6 +315,8 @@ namespace Domain.Compras
             TimeStamp = requisicaoDTO.TimeStamp;
 
             var itensAntigos = Itens.ToDictionary(i => i.Id);
+            foreach (var item in Itens)
+                PropertyChanged -= item.RequisicaoChanged;
             Itens.Clear();
             foreach (var itemDTO in requisicaoDTO.Itens)
             {
@@ -790,7 +792,8 @@ namespace Domain.Compras
             try
             {
                 var transacao = repositorio.TransacoesRealizadas.ListaTransacoes("REQUISIÇÕES DE COMPRAS", Id)
-                    .Where(t => t.Transacao == "SOLICITAÇÃO DE APROVAÇÃO")
+                    .Where(t => t.Transacao == "SOLICITAÇÃO DE APROVAÇÃO"
+                    || t.Transacao == "SOLICITAÇÃO DE PRÉ-APROVAÇÃO")
                     .OrderByDescending(t => t.Id).FirstOrDefault();
                 if (transacao == null)
                 {
